@@ -5,7 +5,6 @@ using System.Windows.Forms;
 using System.Threading;
 using System.Xml;
 using ListViewEx;
-using MagicLibrary;
 
 namespace Timetracker
 {

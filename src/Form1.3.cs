@@ -1,6 +1,5 @@
 using System;
 using System.Windows.Forms;
-using Crownwood.Magic.Docking;
 
 using System.Collections;
 using System.Threading;
@@ -35,6 +34,91 @@ namespace Timetracker
 		private static int TABLE_PROJECT = 5;
 		private static int TABLE_TASK = 6;
 
+		private static int TODAY = 0;
+		private static int WEEK = 1;
+		private static int MONTH = 2;
+		private static int SW_RESTORE = 9;
+
+		// XML tags and attributes of timetracker.xml; names are searched over the whole document
+		private static string TAG_TIMETRACKER = "timetracker";
+		private static string TAG_PROJECTS = "projects";
+		private static string TAG_PROJECT = "project";
+		private static string TAG_PROJECT_NAME = "name";
+		private static string TAG_PROJECT_DESC = "description";
+		private static string TAG_TASKS = "tasks";
+		private static string TAG_TASK = "task";
+		private static string TAG_TASK_NAME = "name";
+		private static string TAG_TASK_DESC = "description";
+		private static string TAG_TIMES = "times";
+		private static string TAG_TIME = "time";
+		private static string TAG_TIME_START = "start";
+		private static string TAG_TIME_STOP = "stop";
+		private static string TAG_TIME_CLOSED = "closed";
+		private static string TAG_SETUP = "setup";
+		private static string TAG_PROPERTY_VALUE = "Value";
+		private static string TAG_PROPERTY_IDLE_ENABLE = "idle";
+		private static string TAG_PROPERTY_IDLE_VALUE = "idle-minutes";
+		private static string TAG_PROPERTY_VERSION = "version";
+		private static string TAG_PROPERTY_EXPIRE_ENABLE = "expire";
+		private static string TAG_PROPERTY_EXPIRE_DAYS = "expire-days";
+		private static string TAG_PROPERTY_EXPIRE_DELPROJ = "expire-delete-projects";
+		private static string TAG_PROPERTY_EXPIRE_DELTASK = "expire-delete-tasks";
+		private static string TAG_PROPERTY_WINDOW_X = "window-x";
+		private static string TAG_PROPERTY_WINDOW_Y = "window-y";
+		private static string TAG_PROPERTY_WINDOW_TX = "window-width";
+		private static string TAG_PROPERTY_WINDOW_TY = "window-height";
+		private static string TAG_PROPERTY_WINDOW_STATE = "window-state";
+		private static string TAG_PROPERTY_WINDOW_VISIBILITY = "window-visible";
+		private static string TAG_PROPERTY_ACTIVE_PROJECT = "active-project";
+		private static string TAG_PROPERTY_ACTIVE_TASK = "active-task";
+		private static string TAG_PROPERTY_CULTURE = "culture";
+
+		private System.Xml.XmlDocument m_XmlDocument;
+		private string m_sXmlFileName;
+
+		private ProjectItem currentProject;
+		private TaskItem currentTask;
+		private TimeItem currentTimeItem;
+		private ProjectItem efectiveCurrentProject;
+		private TaskItem efectiveCurrentTask;
+		private TaskItem tempCurrentTask;
+		private int LASTID = 0;
+
+		private ArrayList trackerItems = new ArrayList();
+		private IComparer trackerComparer = new TrackerComparer();
+		private Hashtable htProject = new Hashtable();
+
+		private IdleTimer idle;
+		private bool isIdle;
+		private bool onEdit;
+		private int editItem = -1;
+		private int currentItemPos = -1;
+		private ListViewItem currentListItem;
+		private int secs;
+		private int mousex;
+		private int mousey;
+		private MouseButtons mouseb;
+		private bool onSelected;
+		private bool closeIt;
+		private bool initialized;
+		private bool loading;
+		private string onlineVersion = "";
+		private int lastProjectId;
+		private int lastTaskId;
+
+		private int window_x;
+		private int window_y;
+		private int window_tx;
+		private int window_ty;
+		private string window_state;
+		private bool window_visibility = true;
+		private CultureInfo systemCulture;
+
+		private Icon[] startIcon;
+		private Icon stopIcon;
+		// editors of the table's columns: 1 day, 2 start, 3 stop
+		private Control[] Editors;
+
 		#endregion
 
 		#region Refresh
@@ -45,17 +129,6 @@ namespace Timetracker
 		#region Counter
 
 		delegate void userIdleDelegate();
-
-		#endregion
-		#region restartTask
-
-		delegate void restartIdleTaskDelegate(DateTime stoptime);
-		delegate void restartTaskDelegate(DateTime stoptime);
-
-		#endregion
-		#region Task
-
-		delegate void pauseItDelegate(DateTime stoptime);
 
 		#endregion
 
@@ -849,6 +922,12 @@ namespace Timetracker
 			// afterwards on this thread.
 			Thread.CurrentThread.CurrentCulture = ci;
 			showRegionalSettings();
+		}
+
+		private void showRegionalSettings()
+		{
+			DateTime now = DateTime.Now;
+			labelRegionalSettings.Text = now.ToShortDateString() + " " + now.ToShortTimeString();
 		}
 	}
 }

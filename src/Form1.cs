@@ -8,7 +8,6 @@ using System.Globalization;
 using System.Windows.Forms;
 using System.Xml;
 
-using MagicLibrary;
 
 
 namespace Timetracker
@@ -63,6 +62,50 @@ namespace Timetracker
 			Application.Run(new Form1());
 			// Keep a reference to the Mutex until the end of the program execution
 			GC.KeepAlive(mtx);
+		}
+		[System.Runtime.InteropServices.DllImport("user32.dll")]
+		private static extern IntPtr FindWindow(string lpClassName, string lpWindowName);
+		[System.Runtime.InteropServices.DllImport("user32.dll")]
+		private static extern bool GetWindowPlacement(IntPtr hWnd, ref WINDOWPLACEMENT lpwndpl);
+		[System.Runtime.InteropServices.DllImport("user32.dll")]
+		private static extern bool SetWindowPlacement(IntPtr hWnd, ref WINDOWPLACEMENT lpwndpl);
+		[System.Runtime.InteropServices.DllImport("user32.dll")]
+		private static extern bool SetForegroundWindow(IntPtr hWnd);
+
+		public Form1()
+		{
+			InitializeComponent();
+
+			this.Icon = Resource1.start;
+			startIcon = new System.Drawing.Icon[] { Resource1.start1, Resource1.start2, Resource1.start3, Resource1.start4 };
+			stopIcon = Resource1.stop;
+			notifyIcon1.Icon = stopIcon;
+			Editors = new Control[] { null, dateTimePicker2, textBox1, textBox2, null, null, null };
+
+			// first entry: the system's culture
+			systemCulture = Thread.CurrentThread.CurrentCulture;
+			regionalSettingsList.Items.Add("(System default)");
+			regionalSettingsList.Items.AddRange(CultureInfo.GetCultures(CultureTypes.SpecificCultures));
+
+			string folder = Environment.GetFolderPath(Environment.SpecialFolder.ApplicationData);
+			Directory.CreateDirectory(folder);
+			m_sXmlFileName = Path.Combine(folder, "timetracker.xml");
+
+			window_tx = Width;
+			window_ty = Height;
+			// setup only: the projects are loaded in Form1_Shown
+			loading = true;
+			InitializeDb(false);
+			loading = false;
+
+			// a saved setup gives the window's place, size and state
+			if (window_state != null)
+			{
+				StartPosition = FormStartPosition.Manual;
+				SetBounds(window_x, window_y, window_tx, window_ty);
+				WindowState = (FormWindowState)Enum.Parse(typeof(FormWindowState), window_state);
+			}
+			initialized = true;
 		}
 		//-----------------------------------------------------------------------
 		private static void Application_ThreadException(object sender, ThreadExceptionEventArgs e)

@@ -1,0 +1,44 @@
+// Stand-in for the Crownwood Magic TabControl library (not served by any package registry): only the members Timetracker calls.
+using System;
+
+namespace Crownwood.Magic.Controls
+{
+	public class TabControl : System.Windows.Forms.TabControl
+	{
+		protected override void OnSelectedIndexChanged(EventArgs e)
+		{
+			base.OnSelectedIndexChanged(e);
+			TabPage page = SelectedTab as TabPage;
+			if (page != null)
+				page.RaiseEnter();
+		}
+	}
+
+	public class TabPage : System.Windows.Forms.TabPage
+	{
+		public bool Selected
+		{
+			get
+			{
+				System.Windows.Forms.TabControl parent = Parent as System.Windows.Forms.TabControl;
+				return parent != null && parent.SelectedTab == this;
+			}
+			set
+			{
+				System.Windows.Forms.TabControl parent = Parent as System.Windows.Forms.TabControl;
+				if (value && parent != null)
+					parent.SelectedTab = this;
+			}
+		}
+
+		// Enter is raised only when the page becomes the shown page, not at focus moves inside it.
+		protected override void OnEnter(EventArgs e)
+		{
+		}
+
+		internal void RaiseEnter()
+		{
+			base.OnEnter(EventArgs.Empty);
+		}
+	}
+}

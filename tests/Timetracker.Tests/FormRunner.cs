@@ -1,0 +1,149 @@
+using System;
+using System.Collections.Generic;
+using System.IO;
+using System.Linq;
+using System.Reflection;
+using System.Threading;
+using System.Windows.Forms;
+using System.Xml;
+
+[assembly: Xunit.CollectionBehavior(DisableTestParallelization = true)]
+
+namespace Timetracker.Tests
+{
+	// Runs Form1 as Main does, over a temporary data folder; its private members are reached by reflection.
+	public class FormRunner : IDisposable
+	{
+		public const string FORMAT = "dd-MM-yyyy HH:mm:ss";
+		public readonly string Folder = Path.Combine(Path.GetTempPath(), "tt-" + Guid.NewGuid().ToString("N"));
+		public Form1 Form;
+
+		public string FileName { get { return Path.Combine(Folder, "timetracker.xml"); } }
+
+		// Shows Form1 over a data folder holding the given file (none when null).
+		public FormRunner(string xml = null)
+		{
+			Directory.CreateDirectory(Folder);
+			Environment.SetEnvironmentVariable("XDG_CONFIG_HOME", Folder);
+			if (xml != null)
+				File.WriteAllText(FileName, xml);
+			Form = new Form1();
+			Form.Show();
+			Pump(300);
+		}
+
+		// A file with the given project elements and setup elements.
+		public static string Xml(string projects, string setup = "")
+		{
+			return "<?xml version=\"1.0\" encoding=\"utf-8\"?><timetracker><projects>" + projects + "</projects><setup>" + setup + "</setup></timetracker>";
+		}
+
+		public static string Project(string name, params string[] tasks)
+		{
+			return "<project name=\"" + name + "\"><description>d</description><tasks>" + string.Concat(tasks) + "</tasks></project>";
+		}
+
+		public static string Task(string name, params string[] times)
+		{
+			return "<task name=\"" + name + "\"><description>d</description><times>" + string.Concat(times) + "</times></task>";
+		}
+
+		public static string Time(DateTime start, DateTime? stop)
+		{
+			return "<time start=\"" + start.ToString(FORMAT) + "\"><stop>" + (stop.HasValue ? stop.Value.ToString(FORMAT) : "0") +
+				"</stop><closed>" + stop.HasValue + "</closed></time>";
+		}
+
+		public T Get<T>(string name)
+		{
+			return (T)typeof(Form1).GetField(name, BindingFlags.Instance | BindingFlags.Static | BindingFlags.NonPublic | BindingFlags.Public).GetValue(Form);
+		}
+
+		public void Set(string name, object value)
+		{
+			typeof(Form1).GetField(name, BindingFlags.Instance | BindingFlags.Static | BindingFlags.NonPublic | BindingFlags.Public).SetValue(Form, value);
+		}
+
+		// Calls a method of Form1; overloads are told apart by the count and types of the arguments.
+		public object Call(string name, params object[] args)
+		{
+			MethodInfo m = typeof(Form1).GetMethods(BindingFlags.Instance | BindingFlags.NonPublic | BindingFlags.Public)
+				.First(x => x.Name == name && x.GetParameters().Length == args.Length &&
+					x.GetParameters().Zip(args, (p, a) => a == null || p.ParameterType.IsInstanceOfType(a)).All(ok => ok));
+			object result = m.Invoke(Form, args);
+			Pump(50);
+			return result;
+		}
+
+		// Answers the next modal dialogs, in order, with the button whose text starts with each answer.
+		public List<string> Answer(params string[] answers)
+		{
+			Queue<string> queue = new Queue<string>(answers);
+			List<string> seen = new List<string>();
+			System.Windows.Forms.Timer timer = new System.Windows.Forms.Timer();
+			timer.Interval = 50;
+			timer.Tick += delegate
+			{
+				foreach (Form f in Application.OpenForms.Cast<Form>().ToList())
+				{
+					Button b = f.Modal && queue.Count > 0 ? Buttons(f).FirstOrDefault(x => x.Text.Replace("&", "").StartsWith(queue.Peek())) : null;
+					if (b != null)
+					{
+						queue.Dequeue();
+						seen.Add(f.Text);
+						b.PerformClick();
+						if (queue.Count == 0)
+							timer.Stop();
+						return;
+					}
+				}
+			};
+			timer.Start();
+			return seen;
+		}
+
+		private static IEnumerable<Button> Buttons(Control c)
+		{
+			foreach (Control child in c.Controls)
+			{
+				if (child is Button)
+					yield return (Button)child;
+				foreach (Button b in Buttons(child))
+					yield return b;
+			}
+		}
+
+		public XmlDocument Saved()
+		{
+			XmlDocument doc = new XmlDocument();
+			doc.Load(FileName);
+			return doc;
+		}
+
+		public static void Pump(int ms)
+		{
+			DateTime end = DateTime.Now.AddMilliseconds(ms);
+			do
+			{
+				Application.DoEvents();
+				Thread.Sleep(10);
+			}
+			while (DateTime.Now < end);
+		}
+
+		public void Dispose()
+		{
+			Set("closeIt", true);
+			Form.Close();
+			Form.Dispose();
+			Pump(50);
+			try
+			{
+				Directory.Delete(Folder, true);
+			}
+			catch (IOException)
+			{
+			}
+		}
+	}
+}
