@@ -93,7 +93,7 @@ namespace Timetracker
 			this.tabGraphReport = new Crownwood.Magic.Controls.TabPage();
 			this.chartReport = new SoftwareFX.ChartFX.Lite.Chart();
 			this.tabGridReport = new Crownwood.Magic.Controls.TabPage();
-			this.listReport = new System.Windows.Forms.ListView();
+			this.listReport = new global::ListViewEx.ListViewEx();
 			this.tabSetup = new Crownwood.Magic.Controls.TabPage();
 			this.checkIdle = new System.Windows.Forms.CheckBox();
 			this.numIdle = new System.Windows.Forms.NumericUpDown();
@@ -702,7 +702,7 @@ namespace Timetracker
 		private Crownwood.Magic.Controls.TabPage tabGraphReport;
 		private SoftwareFX.ChartFX.Lite.Chart chartReport;
 		private Crownwood.Magic.Controls.TabPage tabGridReport;
-		private System.Windows.Forms.ListView listReport;
+		private global::ListViewEx.ListViewEx listReport;
 		private Crownwood.Magic.Controls.TabPage tabSetup;
 		private System.Windows.Forms.CheckBox checkIdle;
 		private System.Windows.Forms.NumericUpDown numIdle;

@@ -107,6 +107,18 @@ namespace ListViewEx
 			base.OnSelectedIndexChanged(EventArgs.Empty);
 		}
 
+		// Mono loses the column headers of a list whose items changed while it was hidden; a
+		// redraw on showing brings them back.
+		protected override void OnVisibleChanged(EventArgs e)
+		{
+			base.OnVisibleChanged(e);
+			if (Visible)
+			{
+				BeginUpdate();
+				EndUpdate();
+			}
+		}
+
 		protected override void OnMouseUp(MouseEventArgs e)
 		{
 			base.OnMouseUp(e);
