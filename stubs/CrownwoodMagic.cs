@@ -8,8 +8,12 @@ namespace Crownwood.Magic.Controls
 		protected override void OnSelectedIndexChanged(EventArgs e)
 		{
 			base.OnSelectedIndexChanged(e);
+			// Enter comes after the code that showed the page has run, as focus events do, and only
+			// if the page is still the one shown.
 			TabPage page = SelectedTab as TabPage;
-			if (page != null)
+			if (page != null && IsHandleCreated)
+				BeginInvoke(new System.Windows.Forms.MethodInvoker(page.RaiseEnter));
+			else if (page != null)
 				page.RaiseEnter();
 		}
 	}
@@ -38,7 +42,8 @@ namespace Crownwood.Magic.Controls
 
 		internal void RaiseEnter()
 		{
-			base.OnEnter(EventArgs.Empty);
+			if (Selected)
+				base.OnEnter(EventArgs.Empty);
 		}
 	}
 }
