@@ -133,6 +133,10 @@ namespace Timetracker.Tests
 
 		public void Dispose()
 		{
+			// no question about a running entry, no idle prompt after the test
+			Set("currentTimeItem", null);
+			if (Get<IdleTimer>("idle") != null)
+				Get<IdleTimer>("idle").stop();
 			Set("closeIt", true);
 			Form.Close();
 			Form.Dispose();
