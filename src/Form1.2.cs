@@ -690,7 +690,7 @@ namespace Timetracker
                 // delete the selected items tracker
                 deleteTrackerItem();
             } else if(e.Modifiers.Equals(Keys.Control)){
-                if(e.KeyValue == 67 || e.KeyValue == 45){
+                if((int)e.KeyCode == 67 || (int)e.KeyCode == 45){
                     doCopy();
                 }
             }
