@@ -973,13 +973,10 @@ namespace Timetracker
                         continue;
                     }
                 }
-                // The total is added before the project filter, so the status bar shows the total
-                // for all projects in the period even when the list shows only one.
-                t = t.Add(item.timeItem.getTimeSpan());
-                    
                 // "=All Projects=" is the entry used when no project is chosen and it matches
-                // every project.
+                // every project; only the entries listed are added to the total.
                 if(project.Equals("=All Projects=") || project.Equals(item.projectItem.name)){
+                    t = t.Add(item.timeItem.getTimeSpan());
                     addToReport2(item.timeItem, item.taskItem, item.projectItem, false, false);
                 }
             }    
