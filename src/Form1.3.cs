@@ -437,7 +437,7 @@ namespace Timetracker
 					Thread.ResetAbort();
 				}
 			}
-			timerExpire.Start();
+			timerExpire.Enabled = numExpire.Enabled;
 		}
 
 		private void timerExpire_Tick(object sender, System.EventArgs e)
