@@ -1,5 +1,11 @@
 using System;
+using System.Collections.Generic;
+using System.Drawing;
+using System.Globalization;
+using System.IO;
 using System.Linq;
+using System.Reflection;
+using System.Threading;
 using System.Windows.Forms;
 using Xunit;
 using Timer = System.Windows.Forms.Timer;
@@ -9,6 +15,42 @@ namespace Timetracker.Tests
 	public class SetupTests
 	{
 		static readonly DateTime Now = DateTime.Now;
+
+		// Ends and starts the program (over xml when given), answering its dialogs; gives their texts.
+		static List<string> Restart(FormRunner r, string xml, params string[] answers)
+		{
+			r.Set("closeIt", true);
+			r.Form.Close();
+			r.Form.Dispose();
+			if (xml != null)
+				File.WriteAllText(r.FileName, xml);
+			List<string> told = Told(answers);
+			r.Form = new Form1();
+			r.Form.Show();
+			FormRunner.Pump(300);
+			return told;
+		}
+
+		// Answers message boxes as FormRunner.Answer does, keeping their texts.
+		static List<string> Told(params string[] answers)
+		{
+			Queue<string> queue = new Queue<string>(answers);
+			List<string> told = new List<string>();
+			Timer timer = new Timer { Interval = 50 };
+			timer.Tick += delegate
+			{
+				Form f = Application.OpenForms.Cast<Form>().FirstOrDefault(x => x.Modal);
+				if (f == null || queue.Count == 0)
+					return;
+				told.Add(string.Join(" ", f.GetType().GetFields(BindingFlags.Instance | BindingFlags.NonPublic).Select(x => x.GetValue(f) as string)));
+				string answer = queue.Dequeue();
+				f.Controls.OfType<Button>().First(b => b.Text.StartsWith(answer)).PerformClick();
+				if (queue.Count == 0)
+					timer.Stop();
+			};
+			timer.Start();
+			return told;
+		}
 
 		static string Entries(params DateTime[] starts)
 		{
@@ -31,6 +73,137 @@ namespace Timetracker.Tests
 
 				expire.Checked = false;
 				Assert.False(timer.Enabled);
+			}
+		}
+
+		[Fact]
+		public void RegionalSettingsChangeFormatsAndComeBack()
+		{
+			CultureInfo before = Thread.CurrentThread.CurrentCulture;
+			CultureInfo de = CultureInfo.GetCultureInfo("de-DE");
+			try
+			{
+				using (FormRunner r = new FormRunner(Entries(DateTime.Today)))
+				{
+					ComboBox list = r.Get<ComboBox>("regionalSettingsList");
+					list.SelectedItem = list.Items.Cast<object>().First(x => de.Equals(x));
+					Assert.StartsWith(Now.ToString("d", de) + " ", r.Get<Label>("labelRegionalSettings").Text);
+					r.Get<ToolStripButton>("toolStripTableView").PerformClick();
+					r.Get<Button>("bToday").PerformClick();
+					Assert.Equal(Now.ToString("d", de), r.Get<ListView>("lvTasks").Items[0].SubItems[1].Text);
+
+					Thread.CurrentThread.CurrentCulture = before;	// as a new process starts
+					Restart(r, null);
+					Assert.Equal("1031", r.Saved().SelectSingleNode("//culture/@Value").Value);
+					Assert.Equal(de, r.Get<ComboBox>("regionalSettingsList").SelectedItem);
+
+					r.Get<ComboBox>("regionalSettingsList").SelectedIndex = 0;
+					Assert.Equal(before, Thread.CurrentThread.CurrentCulture);
+				}
+			}
+			finally
+			{
+				Thread.CurrentThread.CurrentCulture = before;
+			}
+		}
+
+		[Fact]
+		public void SetupAndWindowComeBackAfterExit()
+		{
+			using (FormRunner r = new FormRunner())
+			{
+				r.Get<CheckBox>("checkIdle").Checked = true;
+				r.Get<NumericUpDown>("numIdle").Value = 25;
+				r.Get<CheckBox>("checkExpire").Checked = true;
+				r.Get<NumericUpDown>("numExpire").Value = 7;
+				r.Form.Bounds = new Rectangle(40, 50, 700, 500);
+				FormRunner.Pump(100);
+				r.Form.Close();
+
+				Restart(r, null);
+				Assert.True(r.Get<CheckBox>("checkIdle").Checked);
+				Assert.Equal(25, r.Get<NumericUpDown>("numIdle").Value);
+				Assert.Equal(7, r.Get<NumericUpDown>("numExpire").Value);
+				Assert.True(r.Get<Timer>("timerExpire").Enabled);
+				Assert.False(r.Form.Visible);
+				r.Call("menuItem1_Click", null, EventArgs.Empty);
+				Assert.True(r.Form.Visible);
+				Assert.Equal(new Rectangle(40, 50, 700, 500), r.Form.Bounds);
+			}
+		}
+
+		[Fact]
+		public void UnreadableFileIsMovedAside()
+		{
+			using (FormRunner r = new FormRunner())
+			{
+				List<string> told = Restart(r, "<timetracker><projects>", "OK");
+				string aside = Directory.GetFiles(r.Folder, "timetracker.xml_*").Single();
+				Assert.Matches(@"timetracker\.xml_\d{12}$", aside);
+				Assert.Equal("<timetracker><projects>", File.ReadAllText(aside));
+				Assert.Contains(aside, told.Single());
+				Assert.NotNull(r.Saved().SelectSingleNode("//setup"));
+			}
+		}
+
+		[Fact]
+		public void EntryLeftOpenIsPausedOnYes()
+		{
+			DateTime start = Now.AddMinutes(-30);
+			string xml = FormRunner.Xml(FormRunner.Project("A", FormRunner.Task("Write", FormRunner.Time(start, null))));
+			using (FormRunner r = new FormRunner())
+			{
+				List<string> told = Restart(r, xml, "Yes");
+				Assert.Contains("\"Write\" started " + start.ToShortDateString() + " " + start.ToShortTimeString(), told.Single());
+				Assert.True(r.Get<TimeItem>("currentTimeItem").closed);
+				Assert.Equal("True", r.Saved().SelectSingleNode("//closed").InnerText);
+
+				Restart(r, xml, "No");
+				Assert.False(r.Get<TimeItem>("currentTimeItem").closed);
+				Told("Yes");	// pauses it as the runner ends
+			}
+		}
+
+		[Fact]
+		public void WindowHidesToTrayAndExitAsks()
+		{
+			using (FormRunner r = new FormRunner(Entries(Now.AddHours(-2))))
+			{
+				r.Form.Close();
+				FormRunner.Pump(100);
+				Assert.False(r.Form.Visible);
+				r.Call("notifyIcon1_DoubleClick", null, EventArgs.Empty);
+				Assert.True(r.Form.Visible);
+
+				List<string> told = Told("No");
+				r.Get<ToolStripButton>("toolStripExit").PerformClick();
+				FormRunner.Pump(200);
+				Assert.Contains("Exit Timetracker?", told.Single());
+				Assert.True(r.Form.Visible);
+
+				r.Call("menuItemStart_Click", null, EventArgs.Empty);
+				told = Told("Yes");
+				r.Get<ToolStripButton>("toolStripExit").PerformClick();
+				FormRunner.Pump(200);
+				Assert.Contains("Pause it and exit?", told.Single());
+				Assert.Equal(2, r.Saved().SelectNodes("//time[closed='True']").Count);
+			}
+		}
+
+		[Fact]
+		public void AboutShowsVersionAndLinkFailureIsIgnored()
+		{
+			using (FormRunner r = new FormRunner())
+			{
+				r.Get<ToolStripButton>("toolStripInfo").PerformClick();
+				List<string> told = Told("OK");
+				r.Get<Button>("button1").PerformClick();
+				Assert.Contains(Application.ProductVersion, told.Single());
+
+				string path = Environment.GetEnvironmentVariable("PATH");
+				Environment.SetEnvironmentVariable("PATH", r.Folder);	// nothing can open the link
+				r.Call("labelCompanyName_LinkClicked", null, null);
+				Environment.SetEnvironmentVariable("PATH", path);
 			}
 		}
 	}
