@@ -75,42 +75,27 @@ namespace Timetracker.Tests
 			return result;
 		}
 
-		// Answers the next modal dialogs, in order, with the button whose text starts with each answer.
+		// Answers the next modal dialogs, in order, with the button whose text starts with each answer;
+		// gives the texts each dialog held (Mono's message box keeps its message in a field).
 		public List<string> Answer(params string[] answers)
 		{
 			Queue<string> queue = new Queue<string>(answers);
-			List<string> seen = new List<string>();
+			List<string> told = new List<string>();
 			System.Windows.Forms.Timer timer = new System.Windows.Forms.Timer();
 			timer.Interval = 50;
 			timer.Tick += delegate
 			{
-				foreach (Form f in Application.OpenForms.Cast<Form>().ToList())
-				{
-					Button b = f.Modal && queue.Count > 0 ? Buttons(f).FirstOrDefault(x => x.Text.Replace("&", "").StartsWith(queue.Peek())) : null;
-					if (b != null)
-					{
-						queue.Dequeue();
-						seen.Add(f.Text);
-						b.PerformClick();
-						if (queue.Count == 0)
-							timer.Stop();
-						return;
-					}
-				}
+				Form f = Application.OpenForms.Cast<Form>().FirstOrDefault(x => x.Modal);
+				if (f == null || queue.Count == 0)
+					return;
+				told.Add(f.Text + " " + string.Join(" ", f.GetType().GetFields(BindingFlags.Instance | BindingFlags.NonPublic).Select(x => x.GetValue(f) as string)));
+				string answer = queue.Dequeue();
+				f.Controls.OfType<Button>().First(b => b.Text.Replace("&", "").StartsWith(answer)).PerformClick();
+				if (queue.Count == 0)
+					timer.Stop();
 			};
 			timer.Start();
-			return seen;
-		}
-
-		private static IEnumerable<Button> Buttons(Control c)
-		{
-			foreach (Control child in c.Controls)
-			{
-				if (child is Button)
-					yield return (Button)child;
-				foreach (Button b in Buttons(child))
-					yield return b;
-			}
+			return told;
 		}
 
 		public XmlDocument Saved()

@@ -4,7 +4,6 @@ using System.Drawing;
 using System.Globalization;
 using System.IO;
 using System.Linq;
-using System.Reflection;
 using System.Threading;
 using System.Windows.Forms;
 using Xunit;
@@ -24,31 +23,10 @@ namespace Timetracker.Tests
 			r.Form.Dispose();
 			if (xml != null)
 				File.WriteAllText(r.FileName, xml);
-			List<string> told = Told(answers);
+			List<string> told = r.Answer(answers);
 			r.Form = new Form1();
 			r.Form.Show();
 			FormRunner.Pump(300);
-			return told;
-		}
-
-		// Answers message boxes as FormRunner.Answer does, keeping their texts.
-		static List<string> Told(params string[] answers)
-		{
-			Queue<string> queue = new Queue<string>(answers);
-			List<string> told = new List<string>();
-			Timer timer = new Timer { Interval = 50 };
-			timer.Tick += delegate
-			{
-				Form f = Application.OpenForms.Cast<Form>().FirstOrDefault(x => x.Modal);
-				if (f == null || queue.Count == 0)
-					return;
-				told.Add(string.Join(" ", f.GetType().GetFields(BindingFlags.Instance | BindingFlags.NonPublic).Select(x => x.GetValue(f) as string)));
-				string answer = queue.Dequeue();
-				f.Controls.OfType<Button>().First(b => b.Text.StartsWith(answer)).PerformClick();
-				if (queue.Count == 0)
-					timer.Stop();
-			};
-			timer.Start();
 			return told;
 		}
 
@@ -160,7 +138,6 @@ namespace Timetracker.Tests
 
 				Restart(r, xml, "No");
 				Assert.False(r.Get<TimeItem>("currentTimeItem").closed);
-				Told("Yes");	// pauses it as the runner ends
 			}
 		}
 
@@ -175,14 +152,14 @@ namespace Timetracker.Tests
 				r.Call("notifyIcon1_DoubleClick", null, EventArgs.Empty);
 				Assert.True(r.Form.Visible);
 
-				List<string> told = Told("No");
+				List<string> told = r.Answer("No");
 				r.Get<ToolStripButton>("toolStripExit").PerformClick();
 				FormRunner.Pump(200);
 				Assert.Contains("Exit Timetracker?", told.Single());
 				Assert.True(r.Form.Visible);
 
 				r.Call("menuItemStart_Click", null, EventArgs.Empty);
-				told = Told("Yes");
+				told = r.Answer("Yes");
 				r.Get<ToolStripButton>("toolStripExit").PerformClick();
 				FormRunner.Pump(200);
 				Assert.Contains("Pause it and exit?", told.Single());
@@ -196,7 +173,7 @@ namespace Timetracker.Tests
 			using (FormRunner r = new FormRunner())
 			{
 				r.Get<ToolStripButton>("toolStripInfo").PerformClick();
-				List<string> told = Told("OK");
+				List<string> told = r.Answer("OK");
 				r.Get<Button>("button1").PerformClick();
 				Assert.Contains(Application.ProductVersion, told.Single());
 
