@@ -173,21 +173,22 @@ namespace Timetracker
 		
 		private void startIdleCheck()
 		{
+			// The previous timer is stopped whether or not idle detection is enabled, so only one
+			// idle timer fires and none after it is unticked; a ThreadAbortException from stop is
+			// reset so it does not end this thread.
+			if (idle !=null)
+ 				try
+				{
+					idle.stop();	
+				}
+				catch(ThreadAbortException ex)
+				{
+					System.Threading.Thread.ResetAbort();
+				}
+
 			if (this.numIdle.Enabled)
 			{
 				int val = (int)numIdle.Value;
-				// The previous timer is stopped before a new one is made so only one idle timer
-				// fires; a ThreadAbortException from stop is reset so it does not end this thread.
-				if (idle !=null)
- 					try
-					{
-						idle.stop();	
-					}
-					catch(ThreadAbortException ex)
-					{
-						System.Threading.Thread.ResetAbort();
-					}
-
 				IdleTimer.IdleTimerCallback callback = new IdleTimer.IdleTimerCallback(this.userIdle);
 				// numIdle is in minutes and the timer takes milliseconds, e.g. 5 gives 300000.
 				idle = new IdleTimer((int)(val*60*1000), callback);
