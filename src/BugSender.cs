@@ -21,12 +21,12 @@ namespace Timetracker
 		{
 			try
 			{
-				// Values are appended without URL encoding, so an "&" or "=" in the error text
-				// changes the fields the server receives.
+				// Each value is URL-encoded, so an "&" or "=" in the error text stays inside its
+				// field.
 				ASCIIEncoding encoding = new ASCIIEncoding();
-				string postData = "title=Timetracker " + version;
-				postData += "&item=timetracker&acname=" + user;
-				postData += "&comment=" + error;
+				string postData = "title=" + Uri.EscapeDataString("Timetracker " + version);
+				postData += "&item=timetracker&acname=" + Uri.EscapeDataString(user);
+				postData += "&comment=" + Uri.EscapeDataString(error);
 				byte[] data = encoding.GetBytes(postData);
 
 				HttpWebRequest request = (HttpWebRequest)WebRequest.Create(url);
