@@ -25,16 +25,16 @@ namespace Timetracker
 			StartPosition = FormStartPosition.CenterParent;
 			MaximizeBox = false;
 			MinimizeBox = false;
-			ClientSize = new Size(420, 100);
+			ClientSize = new Size(490, 100);
 
 			Label label = new Label();
 			label.Text = "You have been idle since " + since + " while \"" + task + "\" was running.";
-			label.SetBounds(10, 10, 400, 40);
+			label.SetBounds(10, 10, 470, 40);
 			Controls.Add(label);
 
 			addButton("&Pause at " + since, DialogResult.Yes, 10);
-			addButton("&Stop at " + since + ", go on now", DialogResult.Retry, 145);
-			addButton("&Keep counting", DialogResult.No, 280);
+			addButton("&Stop at " + since + ", go on now", DialogResult.Retry, 170);
+			addButton("&Keep counting", DialogResult.No, 330);
 			CancelButton = (Button)Controls[3];
 		}
 
@@ -43,7 +43,7 @@ namespace Timetracker
 			Button b = new Button();
 			b.Text = text;
 			b.DialogResult = result;
-			b.SetBounds(x, 60, 130, 28);
+			b.SetBounds(x, 60, 150, 28);
 			Controls.Add(b);
 		}
 	}

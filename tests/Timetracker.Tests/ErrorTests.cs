@@ -47,7 +47,9 @@ namespace Timetracker.Tests
 					FormRunner.Pump(200);
 					r.Set("m_sXmlFileName", r.FileName);
 
-					Assert.Equal(new[] { "Please confirm...", "Timetracker: error" }, seen);
+					Assert.StartsWith("Please confirm...", seen[0]);
+					Assert.StartsWith("Timetracker: error", seen[1]);
+					Assert.Contains(path, seen[1]);
 					Assert.Contains(path, raised.Message);
 					Assert.True(r.Form.Visible);
 					Assert.Equal(answer == "Yes", listener.Pending());

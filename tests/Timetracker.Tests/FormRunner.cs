@@ -88,7 +88,8 @@ namespace Timetracker.Tests
 				Form f = Application.OpenForms.Cast<Form>().FirstOrDefault(x => x.Modal);
 				if (f == null || queue.Count == 0)
 					return;
-				told.Add(f.Text + " " + string.Join(" ", f.GetType().GetFields(BindingFlags.Instance | BindingFlags.NonPublic).Select(x => x.GetValue(f) as string)));
+				told.Add(f.Text + " " + string.Join(" ", f.Controls.Cast<Control>().Select(c => c.Text)
+					.Concat(f.GetType().GetFields(BindingFlags.Instance | BindingFlags.NonPublic).Select(x => x.GetValue(f) as string))));
 				string answer = queue.Dequeue();
 				f.Controls.OfType<Button>().First(b => b.Text.Replace("&", "").StartsWith(answer)).PerformClick();
 				if (queue.Count == 0)

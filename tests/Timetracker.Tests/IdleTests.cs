@@ -1,5 +1,6 @@
 using System;
-using System.IO;
+using System.Collections.Generic;
+using System.Linq;
 using System.Threading;
 using System.Windows.Forms;
 using System.Xml;
@@ -11,14 +12,6 @@ namespace Timetracker.Tests
 	{
 		private static readonly string XML = FormRunner.Xml(FormRunner.Project("Alpha", FormRunner.Task("Write")),
 			"<idle Value=\"true\" /><idle-minutes Value=\"1\" />");
-
-		// xunit runs a shadow copy of the program, and Mono looks for libuser32.so beside that copy.
-		static IdleTests()
-		{
-			string copy = Path.Combine(Path.GetDirectoryName(typeof(IdleTimer).Assembly.Location), "libuser32.so");
-			if (!File.Exists(copy))
-				File.Copy(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "libuser32.so"), copy);
-		}
 
 		// Under xvfb-run nothing gives input, so the X server's idle time soon passes a small limit.
 		[Fact]
@@ -39,57 +32,40 @@ namespace Timetracker.Tests
 		{
 			using (FormRunner r = new FormRunner(XML))
 			{
-				try
-				{
-					TimeItem first = Start(r);
-					IdleTimer check = r.Get<IdleTimer>("idle");
-					check.stop();
-					first.starttime = DateTime.Now.AddMinutes(-10);
-					while (DateTime.Now.Second >= 58)
-						FormRunner.Pump(100);
-					DateTime since = DateTime.Now.AddMinutes(-1);
-					string prompt = null;
-					System.Windows.Forms.Timer look = new System.Windows.Forms.Timer();
-					look.Interval = 20;
-					look.Tick += delegate
-					{
-						foreach (Form f in Application.OpenForms)
-							if (f is IdleWindow)
-								prompt = f.Controls[0].Text;
-					};
-					look.Start();
-					r.Answer(answer);
-					r.Call("userIdle");
-					look.Stop();
-					Assert.Contains("\"Write\"", prompt);
-					Assert.Contains(since.ToShortTimeString(), prompt);
+				TimeItem first = Start(r);
+				IdleTimer check = r.Get<IdleTimer>("idle");
+				check.stop();
+				first.starttime = DateTime.Now.AddMinutes(-10);
+				while (DateTime.Now.Second >= 58)
+					FormRunner.Pump(100);
+				DateTime since = DateTime.Now.AddMinutes(-1);
+				List<string> told = r.Answer(answer);
+				r.Call("userIdle");
+				string prompt = told.Single();
+				Assert.Contains("\"Write\"", prompt);
+				Assert.Contains(since.ToShortTimeString(), prompt);
 
-					ListView table = r.Get<ListView>("lvTasks");
-					XmlNodeList times = r.Saved().SelectNodes("//task[@name='Write']/times/time");
-					int count = answer == "Stop" ? 2 : 1;
-					Assert.Equal(count, table.Items.Count);
-					Assert.Equal(count, times.Count);
-					Assert.Equal(answer != "Keep", first.closed);
-					Assert.Equal(answer == "Keep" ? "False" : "True", times[0]["closed"].InnerText);
-					Assert.Equal(answer != "Pause", check != r.Get<IdleTimer>("idle"));
-					if (answer != "Keep")
-					{
-						Assert.InRange((first.stoptime - since).TotalSeconds, -2, 2);
-						Assert.Equal(first.stoptime.ToShortTimeString(), table.Items[0].SubItems[3].Text);
-						Assert.Equal(first.stoptime.ToString(FormRunner.FORMAT), times[0]["stop"].InnerText);
-					}
-					if (answer == "Stop")
-					{
-						TimeItem next = r.Get<TimeItem>("currentTimeItem");
-						Assert.False(next.closed);
-						Assert.InRange((DateTime.Now - next.starttime).TotalSeconds, 0, 3);
-						Assert.Equal("Write", table.Items[1].SubItems[6].Text);
-						Assert.Equal("False", times[1]["closed"].InnerText);
-					}
-				}
-				finally
+				ListView table = r.Get<ListView>("lvTasks");
+				XmlNodeList times = r.Saved().SelectNodes("//task[@name='Write']/times/time");
+				int count = answer == "Stop" ? 2 : 1;
+				Assert.Equal(count, table.Items.Count);
+				Assert.Equal(count, times.Count);
+				Assert.Equal(answer != "Keep", first.closed);
+				Assert.Equal(answer == "Keep" ? "False" : "True", times[0]["closed"].InnerText);
+				Assert.Equal(answer != "Pause", check != r.Get<IdleTimer>("idle"));
+				if (answer != "Keep")
 				{
-					End(r);
+					Assert.InRange((first.stoptime - since).TotalSeconds, -2, 2);
+					Assert.Equal(first.stoptime.ToShortTimeString(), table.Items[0].SubItems[3].Text);
+					Assert.Equal(first.stoptime.ToString(FormRunner.FORMAT), times[0]["stop"].InnerText);
+				}
+				if (answer == "Stop")
+				{
+					TimeItem next = r.Get<TimeItem>("currentTimeItem");
+					Assert.False(next.closed);
+					Assert.InRange((DateTime.Now - next.starttime).TotalSeconds, 0, 3);
+					Assert.Equal("Write", table.Items[1].SubItems[6].Text);
+					Assert.Equal("False", times[1]["closed"].InnerText);
 				}
 			}
 		}
@@ -100,22 +76,15 @@ namespace Timetracker.Tests
 		{
 			using (FormRunner r = new FormRunner(XML))
 			{
-				try
-				{
-					Start(r);
-					r.Get<IdleTimer>("idle").stop();
-					bool called = false;
-					IdleTimer timer = new IdleTimer(500, delegate { called = true; });
-					r.Set("idle", timer);
-					timer.start();
-					r.Get<CheckBox>("checkIdle").Checked = false;
-					FormRunner.Pump(2500);
-					Assert.False(called);
-				}
-				finally
-				{
-					End(r);
-				}
+				Start(r);
+				r.Get<IdleTimer>("idle").stop();
+				bool called = false;
+				IdleTimer timer = new IdleTimer(500, delegate { called = true; });
+				r.Set("idle", timer);
+				timer.start();
+				r.Get<CheckBox>("checkIdle").Checked = false;
+				FormRunner.Pump(2500);
+				Assert.False(called);
 			}
 		}
 
@@ -125,15 +94,6 @@ namespace Timetracker.Tests
 			r.Get<ListBox>("listTasks").SelectedIndex = 0;
 			r.Get<Button>("bStart").PerformClick();
 			return r.Get<TimeItem>("currentTimeItem");
-		}
-
-		// No idle timer may outlive its form, and an open entry would make closing ask.
-		private static void End(FormRunner r)
-		{
-			r.Get<IdleTimer>("idle").stop();
-			TimeItem t = r.Get<TimeItem>("currentTimeItem");
-			if (!t.closed)
-				t.setStoptime(DateTime.Now);
 		}
 	}
 }
