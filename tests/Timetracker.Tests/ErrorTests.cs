@@ -36,9 +36,7 @@ namespace Timetracker.Tests
 			{
 				using (FormRunner r = new FormRunner(FormRunner.Xml(FormRunner.Project("Alpha", FormRunner.Task("Write")))))
 				{
-					r.Get<ListBox>("listProjects").SelectedIndex = 0;
-					r.Get<ListBox>("listTasks").SelectedIndex = 0;
-					r.Get<Button>("bStart").PerformClick();
+					r.StartFirstTask();
 					string path = Path.Combine(r.Folder, "R&D=1", "timetracker.xml");
 					r.Set("m_sXmlFileName", path);
 					r.Set("closeIt", true);

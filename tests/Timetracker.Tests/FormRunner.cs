@@ -27,9 +27,30 @@ namespace Timetracker.Tests
 			Environment.SetEnvironmentVariable("XDG_CONFIG_HOME", Folder);
 			if (xml != null)
 				File.WriteAllText(FileName, xml);
+			Open();
+		}
+
+		// Makes and shows Form1 as Main does.
+		public void Open()
+		{
 			Form = new Form1();
 			Form.Show();
 			Pump(300);
+		}
+
+		public void Click(string button)
+		{
+			Get<Button>(button).PerformClick();
+			Pump(100);
+		}
+
+		// Selects the first project and its first task and starts it; gives the entry opened.
+		public TimeItem StartFirstTask()
+		{
+			Get<ListBox>("listProjects").SelectedIndex = 0;
+			Get<ListBox>("listTasks").SelectedIndex = 0;
+			Click("bStart");
+			return Get<TimeItem>("currentTimeItem");
 		}
 
 		// A file with the given project elements and setup elements.

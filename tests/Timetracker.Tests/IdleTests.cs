@@ -32,7 +32,7 @@ namespace Timetracker.Tests
 		{
 			using (FormRunner r = new FormRunner(XML))
 			{
-				TimeItem first = Start(r);
+				TimeItem first = r.StartFirstTask();
 				IdleTimer check = r.Get<IdleTimer>("idle");
 				check.stop();
 				first.starttime = DateTime.Now.AddMinutes(-10);
@@ -76,7 +76,7 @@ namespace Timetracker.Tests
 		{
 			using (FormRunner r = new FormRunner(XML))
 			{
-				Start(r);
+				r.StartFirstTask();
 				r.Get<IdleTimer>("idle").stop();
 				bool called = false;
 				IdleTimer timer = new IdleTimer(500, delegate { called = true; });
@@ -86,14 +86,6 @@ namespace Timetracker.Tests
 				FormRunner.Pump(2500);
 				Assert.False(called);
 			}
-		}
-
-		private static TimeItem Start(FormRunner r)
-		{
-			r.Get<ListBox>("listProjects").SelectedIndex = 0;
-			r.Get<ListBox>("listTasks").SelectedIndex = 0;
-			r.Get<Button>("bStart").PerformClick();
-			return r.Get<TimeItem>("currentTimeItem");
 		}
 	}
 }

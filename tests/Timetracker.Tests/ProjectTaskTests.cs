@@ -21,12 +21,6 @@ namespace Timetracker.Tests
 			r.Get<TextBox>(field).Text = text;
 		}
 
-		private static void Click(FormRunner r, string button)
-		{
-			r.Get<Button>(button).PerformClick();
-			FormRunner.Pump(100);
-		}
-
 		private static string[] Items(FormRunner r, string list)
 		{
 			return r.Get<ListControl>(list) is ListBox
@@ -47,7 +41,7 @@ namespace Timetracker.Tests
 				r.Call("linkNewProj_Click", null, EventArgs.Empty);
 				Type(r, "textProjectName", "Alpha");
 				Type(r, "textProjectDesc", "first");
-				Click(r, "bProjectAdd");
+				r.Click("bProjectAdd");
 				Assert.Equal("Alpha", r.Get<ListBox>("listProjects").SelectedItem.ToString());
 				Assert.Contains("Alpha", Items(r, "comboBoxProject"));
 				Assert.Equal("first", r.Saved().SelectSingleNode("//project[@name='Alpha']/description").InnerText);
@@ -66,7 +60,7 @@ namespace Timetracker.Tests
 				Assert.Equal("&Save", r.Get<Button>("bProjectAdd").Text);
 				Type(r, "textProjectName", "Apollo");
 				Type(r, "textProjectDesc", "renamed");
-				Click(r, "bProjectAdd");
+				r.Click("bProjectAdd");
 				Assert.Equal(new[] { "Apollo" }, Items(r, "listProjects"));
 				Assert.Equal(new[] { "=All Projects=", "Apollo" }, Items(r, "comboBoxProject"));
 				Assert.Equal("renamed", r.Saved().SelectSingleNode("//project[@name='Apollo']/description").InnerText);
@@ -97,7 +91,7 @@ namespace Timetracker.Tests
 				r.Call("linkNewTask_Click", null, EventArgs.Empty);
 				Assert.Equal("Alpha", r.Get<TextBox>("textTaskProject").Text);
 				Type(r, "textTaskName", "Review");
-				Click(r, "bAddTask");
+				r.Click("bAddTask");
 				Assert.Equal(new[] { "Write", "Review" }, Items(r, "listTasks"));
 				Assert.Equal(new[] { "Write", "Review" }, SavedNames(r, "project[@name='Alpha']//task"));
 			}
@@ -113,7 +107,7 @@ namespace Timetracker.Tests
 				Assert.Equal("Write", r.Get<TextBox>("textTaskName").Text);
 				Type(r, "textTaskName", "Draft");
 				Type(r, "textTaskDescription", "first draft");
-				Click(r, "bAddStart");
+				r.Click("bAddStart");
 				Assert.Equal(new[] { "Draft" }, Items(r, "listTasks"));
 				Assert.Equal("first draft", r.Saved().SelectSingleNode("//task[@name='Draft']/description").InnerText);
 				Assert.Empty(r.Saved().SelectNodes("//time").Cast<object>());
@@ -140,7 +134,7 @@ namespace Timetracker.Tests
 			{
 				r.Call("linkNewTask_Click", null, EventArgs.Empty);
 				Type(r, "textTaskName", "Review");
-				Click(r, "bAddStart");
+				r.Click("bAddStart");
 				ListView table = r.Get<ListView>("lvTasks");
 				Assert.Equal("-", table.Items[table.Items.Count - 1].SubItems[3].Text);
 				Assert.Equal("Review", table.Items[table.Items.Count - 1].SubItems[6].Text);
@@ -157,7 +151,7 @@ namespace Timetracker.Tests
 				Assert.True(r.Get<TextBox>("textTaskProject").Enabled);
 				Type(r, "textTaskProject", "Beta");
 				Type(r, "textTaskName", "Plan");
-				Click(r, "bAddTask");
+				r.Click("bAddTask");
 				Assert.Equal(new[] { "Beta" }, Items(r, "listProjects"));
 				Assert.Equal(new[] { "Plan" }, SavedNames(r, "project[@name='Beta']//task"));
 			}
@@ -170,10 +164,10 @@ namespace Timetracker.Tests
 			{
 				r.Call("linkNewProj_Click", null, EventArgs.Empty);
 				Type(r, "textProjectName", "  ");
-				Click(r, "bProjectAdd");
+				r.Click("bProjectAdd");
 				r.Call("linkNewTask_Click", null, EventArgs.Empty);
 				Type(r, "textTaskName", " ");
-				Click(r, "bAddTask");
+				r.Click("bAddTask");
 				Assert.Equal(new[] { "Alpha" }, Items(r, "listProjects"));
 				Assert.Equal(new[] { "Write" }, Items(r, "listTasks"));
 			}

@@ -24,9 +24,7 @@ namespace Timetracker.Tests
 			if (xml != null)
 				File.WriteAllText(r.FileName, xml);
 			List<string> told = r.Answer(answers);
-			r.Form = new Form1();
-			r.Form.Show();
-			FormRunner.Pump(300);
+			r.Open();
 			return told;
 		}
 

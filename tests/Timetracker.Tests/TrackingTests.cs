@@ -19,12 +19,6 @@ namespace Timetracker.Tests
 			return r;
 		}
 
-		private static void Click(FormRunner r, string button)
-		{
-			r.Get<Button>(button).PerformClick();
-			FormRunner.Pump(50);
-		}
-
 		private static ListViewItem[] Rows(FormRunner r)
 		{
 			return r.Get<ListView>("lvTasks").Items.Cast<ListViewItem>().ToArray();
@@ -59,10 +53,10 @@ namespace Timetracker.Tests
 		{
 			using (FormRunner r = WithTasks())
 			{
-				Click(r, "bStart");
+				r.Click("bStart");
 				Assert.Equal("-", Rows(r)[0].SubItems[3].Text);
 				Assert.Equal(new[] { "False" }, Closed(r));
-				Click(r, "bStop");
+				r.Click("bStop");
 				Assert.NotEqual("-", Rows(r)[0].SubItems[3].Text);
 				Assert.Equal(new[] { "True" }, Closed(r));
 				Assert.True(r.Get<Button>("bStart").Enabled);
@@ -75,10 +69,10 @@ namespace Timetracker.Tests
 			using (FormRunner r = WithTasks())
 			{
 				r.Get<CheckBox>("checkIdle").Checked = true;
-				Click(r, "bStart");
+				r.Click("bStart");
 				IdleTimer idle = r.Get<IdleTimer>("idle");
 				Thread thread = (Thread)typeof(IdleTimer).GetField("thread", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance).GetValue(idle);
-				Click(r, "bPause");
+				r.Click("bPause");
 				Assert.Equal(new[] { "True" }, Closed(r));
 				Assert.True(thread.Join(2000));
 			}
@@ -89,8 +83,8 @@ namespace Timetracker.Tests
 		{
 			using (FormRunner r = WithTasks())
 			{
-				Click(r, "bStart");
-				Click(r, "bPausenext");
+				r.Click("bStart");
+				r.Click("bPausenext");
 				Assert.Equal(2, Rows(r).Length);
 				Assert.Equal(Entry(r, 0).stoptime.AddSeconds(1), Entry(r, 1).starttime);
 				Assert.Equal(new[] { "True", "False" }, Closed(r));
@@ -102,10 +96,10 @@ namespace Timetracker.Tests
 		{
 			using (FormRunner r = WithTasks())
 			{
-				Click(r, "bStart");
+				r.Click("bStart");
 				r.Call("linkNewTask_Click", null, EventArgs.Empty);
 				r.Get<TextBox>("textTaskName").Text = "Review";
-				Click(r, "bAddStart");
+				r.Click("bAddStart");
 				Assert.Equal(new[] { "Write", "Review" }, Rows(r).Select(x => x.SubItems[6].Text).ToArray());
 				Assert.Equal(new[] { "True", "False" }, Closed(r));
 			}
@@ -116,7 +110,7 @@ namespace Timetracker.Tests
 		{
 			using (FormRunner r = WithTasks())
 			{
-				Click(r, "bStart");
+				r.Click("bStart");
 				ContextMenuStrip menu = r.Get<ContextMenuStrip>("cmMain");
 				PointAt(r, 0);
 				menu.Show(r.Get<ListView>("lvTasks"), 5, 5);
@@ -146,9 +140,9 @@ namespace Timetracker.Tests
 		{
 			using (FormRunner r = WithTasks())
 			{
-				Click(r, "bStart");
-				Click(r, "bPausenext");
-				Click(r, "bStop");
+				r.Click("bStart");
+				r.Click("bPausenext");
+				r.Click("bStop");
 				foreach (ListViewItem row in Rows(r))
 					row.Selected = true;
 				r.Call("lvTasks_KeyDown", null, new KeyEventArgs(Keys.Delete));
@@ -197,12 +191,12 @@ namespace Timetracker.Tests
 					int sum = days.Select((d, i) => rule(d) ? minutes[i] : 0).Sum();
 					return (sum / 60).ToString("00") + "h" + (sum % 60).ToString("00") + "m";
 				};
-				Click(r, "bWeek");
+				r.Click("bWeek");
 				Assert.Equal("Week: " + total(d => Monday(d) == Monday(today)), r.Get<StatusBar>("statusBar1").Text);
 				Assert.Equal(days.Count(d => Monday(d) == Monday(today)), Rows(r).Length);
-				Click(r, "bMonth");
+				r.Click("bMonth");
 				Assert.Equal("Month: " + total(d => d.Month == today.Month && d.Year == today.Year), r.Get<StatusBar>("statusBar1").Text);
-				Click(r, "bToday");
+				r.Click("bToday");
 				Assert.Equal("Today: 01h00m", r.Get<StatusBar>("statusBar1").Text);
 				Assert.Single(Rows(r));
 			}
@@ -213,7 +207,7 @@ namespace Timetracker.Tests
 		{
 			using (FormRunner r = WithTasks())
 			{
-				Click(r, "bStart");
+				r.Click("bStart");
 				TimeItem open = Entry(r, 0);
 				open.starttime = DateTime.Now.AddHours(-2);
 				Tick(r);
@@ -232,13 +226,13 @@ namespace Timetracker.Tests
 		{
 			using (FormRunner r = WithTasks())
 			{
-				Click(r, "bStart");
+				r.Click("bStart");
 				NotifyIcon tray = r.Get<NotifyIcon>("notifyIcon1");
 				System.Drawing.Icon[] frames = r.Get<System.Drawing.Icon[]>("startIcon");
 				var seen = Enumerable.Range(0, 4).Select(i => { Tick(r); return Array.IndexOf(frames, tray.Icon); }).ToArray();
 				Assert.Equal(new[] { 0, 1, 2, 3 }, seen.OrderBy(x => x).ToArray());
 				Assert.StartsWith("Project: Alpha\nTask: Write\nDuration: 0:00:0", tray.Text);
-				Click(r, "bStop");
+				r.Click("bStop");
 				Tick(r);
 				Assert.Equal("TimeTracker", tray.Text);
 			}
@@ -292,7 +286,7 @@ namespace Timetracker.Tests
 		{
 			using (FormRunner r = WithTasks())
 			{
-				Click(r, "bStart");
+				r.Click("bStart");
 				r.Form.Activate();
 				EditCell(r, 0, 3);
 				Assert.False(r.Get<TextBox>("textBox2").Visible);
