@@ -720,14 +720,14 @@ namespace Timetracker
             while(v.MoveNext()) {
                 ListViewItem lvi = (ListViewItem) v.Current;
                 DateTime d = DateTime.Parse(lvi.SubItems[TABLE_DAY].Text);
-                // A day heading is written whenever the weekday changes between consecutive
+                // A day heading is written whenever the date changes between consecutive
                 // selected rows, with a blank line between groups.
-                if(!d.DayOfWeek.ToString().Equals(day)){
-                    day = d.DayOfWeek.ToString();
+                if(!d.ToShortDateString().Equals(day)){
+                    day = d.ToShortDateString();
                     if(s.Length>1){
                         s+="\r\n";
                     }
-                    s += translateWeek(day);
+                    s += translateWeek(d.DayOfWeek.ToString());
                     s += " (" + d.ToShortDateString() + ")";
                     s += "\r\n";
                 }

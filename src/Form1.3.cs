@@ -181,15 +181,15 @@ namespace Timetracker
 			{
 				ListViewItem wi = (ListViewItem)it.Current;
 				DateTime d = DateTime.Parse(wi.SubItems[TABLE_DAY].Text);
-				// A new day header is written whenever the weekday changes between consecutive
+				// A new day header is written whenever the date changes between consecutive
 				// rows, so rows are expected to arrive grouped by day; two separate runs of the
-				// same weekday produce two headers.
-				if( !d.DayOfWeek.ToString().Equals(weekch) )
+				// same day produce two headers.
+				if( !d.ToShortDateString().Equals(weekch) )
 				{
-					weekch = d.DayOfWeek.ToString();
+					weekch = d.ToShortDateString();
 					if( srtxt.Length > 1 )
 						srtxt += "\r\n";
-					srtxt += translateWeek(weekch);
+					srtxt += translateWeek(d.DayOfWeek.ToString());
 					srtxt += " (" + d.ToShortDateString() + ")";
 					srtxt += "\r\n";
 				}
@@ -266,7 +266,7 @@ namespace Timetracker
 
 				int hours = (int)Math.Truncate(time.TotalHours);
 				// Minutes are truncated, not rounded: 1.999 hours shows as "01:59".
-				int min = ( (int)((time.TotalHours - hours)*60) );
+				int min = time.Minutes;
 				
 				// Hours and minutes are padded to two digits; 100 or more hours are printed in
 				// full.

@@ -286,6 +286,7 @@ namespace Timetracker
 			this.bStart.SetBounds(210, 4, 60, 25);
 			this.bStart.Text = "Start";
 			this.bStart.Click += new System.EventHandler(this.bStart_Click);
+			this.bStop.Enabled = false;
 			this.bStop.SetBounds(274, 4, 60, 25);
 			this.bStop.Text = "Stop";
 			this.bStop.Click += new System.EventHandler(this.bStop_Click);

@@ -131,6 +131,7 @@ namespace Timetracker
 			// Minimizing hides the form, so it is brought back through the tray icon or its menu.
 			if (FormWindowState.Minimized == this.WindowState)
 			{
+				window_visibility = false;
 				this.Hide();
 			}
 			else

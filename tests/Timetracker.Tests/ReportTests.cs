@@ -9,7 +9,7 @@ namespace Timetracker.Tests
 {
 	public class ReportTests
 	{
-		// Tuesday 12 and Wednesday 13 March 2024 on two projects, one entry the next week, one the next month.
+		// Tuesday 12 and Wednesday 13 March 2024 on two projects, one entry Wednesday 20, one the next month.
 		static readonly DateTime Tue = new DateTime(2024, 3, 12);
 
 		static FormRunner Open()
@@ -22,7 +22,7 @@ namespace Timetracker.Tests
 				FormRunner.Project("Beta",
 					FormRunner.Task("Test",
 						FormRunner.Time(Tue.AddHours(13), Tue.AddHours(13.75)),
-						FormRunner.Time(Tue.AddDays(8).AddHours(10), Tue.AddDays(8).AddHours(11))),
+						FormRunner.Time(Tue.AddDays(8).AddHours(10), Tue.AddDays(8).AddMinutes(685))),
 					FormRunner.Task("Review", FormRunner.Time(Tue.AddDays(1).AddHours(14), Tue.AddDays(1).AddHours(17))))));
 			r.Get<DateTimePicker>("dateTimePicker1").Value = Tue;
 			FormRunner.Pump(50);
@@ -58,7 +58,7 @@ namespace Timetracker.Tests
 				Assert.Equal("Total: 07h15m", Status(r));
 				r.Get<RadioButton>("radioMonthly").Checked = true;
 				Assert.Equal(5, list.Items.Count);
-				Assert.Equal("Total: 08h15m", Status(r));
+				Assert.Equal("Total: 08h40m", Status(r));
 			}
 		}
 
@@ -91,6 +91,9 @@ namespace Timetracker.Tests
 				Assert.Contains("Beta (" + 51.72 + "%)\r\n + Test\r\n + Review\r\n", text);
 				r.Get<CheckBox>("cbShowDuration").Checked = true;
 				Assert.Contains("09:00\t11:00\t2:00:00\tAlpha\tWrite", r.Get<TextBox>("textReport").Text);
+				r.Get<RadioButton>("radioMonthly").Checked = true;
+				Assert.Contains("Wednesday (" + Tue.AddDays(8).ToShortDateString() + ")\r\n10:00", r.Get<TextBox>("textReport").Text);
+				Assert.Contains("05:10\tBeta\r\n", r.Get<TextBox>("textReport").Text);
 			}
 		}
 

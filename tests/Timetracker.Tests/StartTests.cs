@@ -33,6 +33,7 @@ namespace Timetracker.Tests
 				Assert.Equal(2, table.Items.Count);
 				Assert.Equal("1:00:00", table.Items[0].SubItems[4].Text);
 				Assert.Equal("Today: 01h30m", r.Get<StatusBar>("statusBar1").Text);
+				Assert.False(r.Get<Button>("bStop").Enabled);
 			}
 		}
 	}

@@ -301,17 +301,21 @@ namespace Timetracker.Tests
 		public void CtrlCCopiesTheSelectedRowsUnderTheirDay()
 		{
 			DateTime today = DateTime.Today;
+			DateTime other = today.AddDays(today.Day > 7 ? -7 : 7);	// the same weekday in the same month
 			using (FormRunner r = new FormRunner(FormRunner.Xml(FormRunner.Project("Alpha", FormRunner.Task("Write",
-				FormRunner.Time(today.AddHours(9), today.AddHours(10)), FormRunner.Time(today.AddHours(11), today.AddHours(12)))))))
+				FormRunner.Time(today.AddHours(9), today.AddHours(10)), FormRunner.Time(today.AddHours(11), today.AddHours(12)),
+				FormRunner.Time(other.AddHours(9), other.AddHours(10)))))))
 			{
+				r.Click("bMonth");
 				foreach (ListViewItem row in Rows(r))
 					row.Selected = true;
 				r.Call("lvTasks_KeyDown", null, new KeyEventArgs(Keys.Control | Keys.C));
 				string name = System.Globalization.CultureInfo.CurrentCulture.DateTimeFormat.GetDayName(today.DayOfWeek);
-				Assert.Equal(name + " (" + today.ToShortDateString() + ")\r\n" +
+				Assert.Contains(name + " (" + today.ToShortDateString() + ")\r\n" +
 					today.AddHours(9).ToShortTimeString() + "\t" + today.AddHours(10).ToShortTimeString() + "\tAlpha\tWrite\r\n" +
 					today.AddHours(11).ToShortTimeString() + "\t" + today.AddHours(12).ToShortTimeString() + "\tAlpha\tWrite\r\n",
 					Clipboard.GetText());
+				Assert.Contains(name + " (" + other.ToShortDateString() + ")\r\n" + other.AddHours(9).ToShortTimeString(), Clipboard.GetText());
 			}
 		}
 	}
