@@ -447,14 +447,15 @@ namespace Timetracker
 			timerExpire.Stop();
 			DateTime currentTime = System.DateTime.Now;
 			bool bFound = false;
-			IEnumerator it = listProjects.Items.GetEnumerator();
-			while( it.MoveNext() )
+			// Projects and tasks are walked from the end, so the emptied ones can be removed.
+			for( int ip = listProjects.Items.Count - 1; ip >= 0; ip-- )
 			{
-				ProjectItem p = (ProjectItem)it.Current;
-				IEnumerator it2 = p.tasks.GetEnumerator();
-				while( it2.MoveNext() )
+				ProjectItem p = (ProjectItem)listProjects.Items[ip];
+				int tasks = p.tasks.Count;
+				for( int it = p.tasks.Count - 1; it >= 0; it-- )
 				{
-					TaskItem t = (TaskItem)it2.Current;
+					TaskItem t = (TaskItem)p.tasks[it];
+					int entries = t.timeline.Count;
 					// An indexed loop is used because entries are removed while iterating; i--
 					// re-examines the entry that shifted into the removed slot.
 					for( int i = 0; i < t.timeline.Count; i++ )
@@ -470,6 +471,18 @@ namespace Timetracker
 							bFound = true;
 						}
 					}
+					// A task or project emptied by this pass goes with its entries, when ticked.
+					if( checkDelTasks.Checked && entries > 0 && t.timeline.Count == 0 )
+					{
+						p.tasks.RemoveAt(it);
+						listTasks.Items.Remove(t);
+					}
+				}
+				if( checkDelProject.Checked && tasks > 0 && p.tasks.Count == 0 )
+				{
+					listProjects.Items.Remove(p);
+					comboBoxProject.Items.Remove(p.name);
+					comboBox1.Items.Remove(p);
 				}
 			}
 			// The file is written only when something was actually removed.

@@ -36,19 +36,32 @@ namespace Timetracker.Tests
 		[Fact]
 		public void ExpiryRemovesOldEntriesOnlyWhileTicked()
 		{
-			using (FormRunner r = new FormRunner(Entries(Now.AddDays(-40), Now.AddHours(-2))))
+			string old = FormRunner.Time(Now.AddDays(-40), Now.AddDays(-40).AddHours(1));
+			string xml = FormRunner.Xml(FormRunner.Project("A", FormRunner.Task("Write", old, FormRunner.Time(Now.AddHours(-2), Now.AddHours(-1))), FormRunner.Task("Old", old)) +
+				FormRunner.Project("B", FormRunner.Task("Gone", old)) + FormRunner.Project("C", FormRunner.Task("Empty")));
+			using (FormRunner r = new FormRunner(xml))
 			{
-				Timer timer = r.Get<Timer>("timerExpire");
-				CheckBox expire = r.Get<CheckBox>("checkExpire");
-				expire.Checked = true;
-				r.Get<NumericUpDown>("numExpire").Value = 30;
-				Assert.True(timer.Enabled);
-				r.Call("timerExpire_Tick", timer, EventArgs.Empty);
-				Assert.Equal(Now.AddHours(-2).ToString(FormRunner.FORMAT), r.Saved().SelectSingleNode("//time/@start").Value);
-				Assert.Equal(1, r.Saved().SelectNodes("//time").Count);
+				// emptied tasks and projects stay unless their options are ticked
+				foreach (bool delete in new[] { false, true })
+				{
+					if (delete)
+						Restart(r, xml);
+					Timer timer = r.Get<Timer>("timerExpire");
+					CheckBox expire = r.Get<CheckBox>("checkExpire");
+					expire.Checked = true;
+					r.Get<NumericUpDown>("numExpire").Value = 30;
+					r.Get<CheckBox>("checkDelTasks").Checked = r.Get<CheckBox>("checkDelProject").Checked = delete;
+					Assert.True(timer.Enabled);
+					r.Call("timerExpire_Tick", timer, EventArgs.Empty);
+					Assert.Equal(Now.AddHours(-2).ToString(FormRunner.FORMAT), r.Saved().SelectSingleNode("//time/@start").Value);
+					Assert.Equal(1, r.Saved().SelectNodes("//time").Count);
+					Assert.Equal(delete ? "Write Empty" : "Write Old Gone Empty", string.Join(" ", r.Saved().SelectNodes("//task/@name").Cast<System.Xml.XmlNode>().Select(x => x.Value)));
+					Assert.Equal(delete ? 2 : 3, r.Get<ComboBox>("comboBox1").Items.Count);
+					Assert.Equal(delete ? "A C" : "A B C", string.Join(" ", r.Get<ListBox>("listProjects").Items.Cast<object>()));
 
-				expire.Checked = false;
-				Assert.False(timer.Enabled);
+					expire.Checked = false;
+					Assert.False(timer.Enabled);
+				}
 			}
 		}
 
