@@ -26,6 +26,7 @@ namespace Timetracker
 				ASCIIEncoding encoding = new ASCIIEncoding();
 				string postData = "title=" + Uri.EscapeDataString("Timetracker " + version);
 				postData += "&item=timetracker&acname=" + Uri.EscapeDataString(user);
+				postData += "&mail=" + Uri.EscapeDataString(mail);
 				postData += "&comment=" + Uri.EscapeDataString(error);
 				byte[] data = encoding.GetBytes(postData);
 
@@ -34,9 +35,12 @@ namespace Timetracker
 				request.ContentType = "application/x-www-form-urlencoded";
 				request.ContentLength = data.Length;
 
-				Stream stream = request.GetRequestStream();
-				stream.Write(data, 0, data.Length);
-				stream.Close();
+				using (Stream stream = request.GetRequestStream())
+				{
+					stream.Write(data, 0, data.Length);
+				}
+				// Reading the response completes the request and frees its connection.
+				request.GetResponse().Close();
 			}
 			catch (Exception)
 			{

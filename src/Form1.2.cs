@@ -255,9 +255,10 @@ namespace Timetracker
         public void refreshLine(TimeItem timeitem){
             ListViewItem item = null;
             try{
-                item = lvTasks.SelectedItems[0];
                 if(onEdit && editItem!=-1 && lvTasks.Items.Count>editItem){
                     item = lvTasks.Items[editItem];
+                } else {
+                    item = lvTasks.SelectedItems[0];
                 }
                 item.SubItems[TABLE_START].Text = timeitem.starttime.ToShortTimeString();
                 if(!timeitem.closed) {
@@ -332,7 +333,15 @@ namespace Timetracker
                             if(!t.starttime.ToShortDateString().ToString().Equals(DateTime.Now.ToShortDateString())){
                                 DateTime tt = t.starttime;
                                 DateTime tend = new DateTime(tt.Year, tt.Month, tt.Day, 23, 59, 59);
+                                // The entry goes on in the task that was running, not in the one
+                                // selected in the list; the selection is kept.
+                                TaskItem selectedTask = currentTask;
+                                ProjectItem selectedProject = currentProject;
+                                currentTask = efectiveCurrentTask;
+                                currentProject = efectiveCurrentProject;
                                 restartTask(tend);
+                                currentTask = selectedTask;
+                                currentProject = selectedProject;
                             }
                         }
                         i.SubItems[TABLE_DURATION].Text = t.getDuration();
@@ -666,11 +675,6 @@ namespace Timetracker
                     // Deleting the running entry first stops it and switches the buttons back to
                     // the stopped state.
                     if(!item.timeItem.closed){
-                        // With no current task the loop ends here and the file is not saved for
-                        // any of the rows.
-                        if(currentTask == null)
-                            return;
-
                         if(currentTimeItem!=null){
                             currentTimeItem.setStoptime(DateTime.Now);
                         }
@@ -938,10 +942,6 @@ namespace Timetracker
 
             IEnumerator enumerator = this.trackerItems.GetEnumerator();
                 
-            bToday.FlatStyle = FlatStyle.Standard;
-            bWeek.FlatStyle = FlatStyle.Standard;
-            bMonth.FlatStyle = FlatStyle.Standard;
-
             DateTime now = DateTime.Now;
             // A zero TimeSpan to accumulate durations.
             TimeSpan t = now.Subtract(now);

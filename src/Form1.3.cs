@@ -297,9 +297,8 @@ namespace Timetracker
 				String projname = (String)itproj.Current;
 				List<string> tasklist = (List<string>)htTask[projname];
 				TimeSpan time = (TimeSpan)htProject[projname];
-				// With no rows this loop never runs, so the division by a zero total cannot
-				// happen; a project whose total is zero shows 0%.
-				double pers = ((time.TotalMinutes / sumtime)*100);
+				// A project whose total is zero shows 0%, also when all totals are zero.
+				double pers = (sumtime > 0) ? ((time.TotalMinutes / sumtime)*100) : 0;
 				srtxt = srtxt + projname + " (" + Math.Round(pers,2) + "%)\r\n";
 
 				IEnumerator etask = tasklist.GetEnumerator();

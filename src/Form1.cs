@@ -650,6 +650,9 @@ namespace Timetracker
 					try
 					{
 						String newFN = m_sXmlFileName + "_" + mstr;
+						// A backup of the same minute stays; this one gets the next free number.
+						for (int n = 1; File.Exists(newFN); n++)
+							newFN = m_sXmlFileName + "_" + mstr + "_" + n;
 						// The unreadable file is moved aside rather than deleted so its data
 						// survives; CreateXmlFile then writes a fresh file at the original path. A
 						// failed move is ignored, and CreateXmlFile will then overwrite the old
@@ -1284,7 +1287,7 @@ namespace Timetracker
 
 		public String FormatDateTime(DateTime date)
 		{
-			return date.ToString(DATETIMEFORMAT);
+			return date.ToString(DATETIMEFORMAT, DateTimeFormatInfo.InvariantInfo);
 		}
 
 		public void saveTimeData(System.Xml.XmlDocument XmlDoc, System.Xml.XmlElement xNodeParent, TaskItem titem)

@@ -7,6 +7,7 @@ using System.Net.Sockets;
 using System.Reflection;
 using System.Text;
 using System.Threading;
+using System.Threading.Tasks;
 using System.Windows.Forms;
 using Xunit;
 
@@ -40,6 +41,7 @@ namespace Timetracker.Tests
 					string path = Path.Combine(r.Folder, "R&D=1", "timetracker.xml");
 					r.Set("m_sXmlFileName", path);
 					r.Set("closeIt", true);
+					Task<string> body = Task.Run(() => Receive(listener));
 					List<string> seen = r.Answer("Yes", answer);
 					r.Form.Close();
 					FormRunner.Pump(200);
@@ -50,15 +52,15 @@ namespace Timetracker.Tests
 					Assert.Contains(path, seen[1]);
 					Assert.Contains(path, raised.Message);
 					Assert.True(r.Form.Visible);
-					Assert.Equal(answer == "Yes", listener.Pending());
+					Assert.Equal(answer == "Yes", body.Wait(1000));
 					if (answer == "Yes")
 					{
-						List<KeyValuePair<string, string>> fields = Fields(Receive(listener));
-						Assert.Equal(new[] { "title", "item", "acname", "comment" }, fields.Select(f => f.Key));
+						List<KeyValuePair<string, string>> fields = Fields(body.Result);
+						Assert.Equal(new[] { "title", "item", "acname", "mail", "comment" }, fields.Select(f => f.Key));
 						Assert.Equal("Timetracker " + Application.ProductVersion, fields[0].Value);
 						Assert.Equal("timetracker", fields[1].Value);
 						Assert.Equal(Environment.UserName, fields[2].Value);
-						Assert.Equal(raised.ToString(), fields[3].Value);
+						Assert.Equal(raised.ToString(), fields[4].Value);
 					}
 				}
 			}
@@ -71,7 +73,7 @@ namespace Timetracker.Tests
 			}
 		}
 
-		// The body of the first request the listener gets.
+		// The body of the first request the listener gets, once the sender has read the reply and closed.
 		private static string Receive(TcpListener listener)
 		{
 			using (TcpClient client = listener.AcceptTcpClient())
@@ -95,8 +97,9 @@ namespace Timetracker.Tests
 						length = int.Parse(line.Substring(15).Trim());
 					}
 				}
-				byte[] ok = Encoding.ASCII.GetBytes("HTTP/1.1 200 OK\r\nContent-Length: 0\r\nConnection: close\r\n\r\n");
+				byte[] ok = Encoding.ASCII.GetBytes("HTTP/1.1 200 OK\r\nContent-Length: 0\r\nConnection: close\r\nProxy-Connection: close\r\n\r\n");
 				stream.Write(ok, 0, ok.Length);
+				Assert.Equal(0, stream.Read(new byte[1], 0, 1));
 				return Encoding.ASCII.GetString(data.ToArray(), head, length);
 			}
 		}

@@ -47,6 +47,7 @@ namespace Timetracker.Tests
 		{
 			using (FormRunner r = Open())
 			{
+				r.Click("bWeek");
 				Click(r, "linkReportTable");
 				Assert.True(r.Get<TabPage>("tabGridReport").Selected);
 				ListView list = r.Get<ListView>("listReport");
@@ -59,6 +60,7 @@ namespace Timetracker.Tests
 				r.Get<RadioButton>("radioMonthly").Checked = true;
 				Assert.Equal(5, list.Items.Count);
 				Assert.Equal("Total: 08h40m", Status(r));
+				Assert.Equal(FlatStyle.Flat, r.Get<Button>("bWeek").FlatStyle);	// the table keeps its period
 			}
 		}
 

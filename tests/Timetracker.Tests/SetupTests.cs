@@ -69,22 +69,24 @@ namespace Timetracker.Tests
 		public void RegionalSettingsChangeFormatsAndComeBack()
 		{
 			CultureInfo before = Thread.CurrentThread.CurrentCulture;
-			CultureInfo de = CultureInfo.GetCultureInfo("de-DE");
+			CultureInfo fi = CultureInfo.GetCultureInfo("fi-FI");	// times as 10.05.00
 			try
 			{
 				using (FormRunner r = new FormRunner(Entries(DateTime.Today)))
 				{
 					ComboBox list = r.Get<ComboBox>("regionalSettingsList");
-					list.SelectedItem = list.Items.Cast<object>().First(x => de.Equals(x));
-					Assert.StartsWith(Now.ToString("d", de) + " ", r.Get<Label>("labelRegionalSettings").Text);
+					list.SelectedItem = list.Items.Cast<object>().First(x => fi.Equals(x));
+					Assert.StartsWith(Now.ToString("d", fi) + " ", r.Get<Label>("labelRegionalSettings").Text);
 					r.Get<ToolStripButton>("toolStripTableView").PerformClick();
 					r.Get<Button>("bToday").PerformClick();
-					Assert.Equal(Now.ToString("d", de), r.Get<ListView>("lvTasks").Items[0].SubItems[1].Text);
+					Assert.Equal(Now.ToString("d", fi), r.Get<ListView>("lvTasks").Items[0].SubItems[1].Text);
+					r.Call("saveProjects");
+					Assert.Equal(DateTime.Today.ToString(FormRunner.FORMAT, CultureInfo.InvariantCulture), r.Saved().SelectSingleNode("//time/@start").Value);
 
 					Thread.CurrentThread.CurrentCulture = before;	// as a new process starts
 					Restart(r, null);
-					Assert.Equal("1031", r.Saved().SelectSingleNode("//culture/@Value").Value);
-					Assert.Equal(de, r.Get<ComboBox>("regionalSettingsList").SelectedItem);
+					Assert.Equal("1035", r.Saved().SelectSingleNode("//culture/@Value").Value);
+					Assert.Equal(fi, r.Get<ComboBox>("regionalSettingsList").SelectedItem);
 
 					r.Get<ComboBox>("regionalSettingsList").SelectedIndex = 0;
 					Assert.Equal(before, Thread.CurrentThread.CurrentCulture);
@@ -132,6 +134,11 @@ namespace Timetracker.Tests
 				Assert.Equal("<timetracker><projects>", File.ReadAllText(aside));
 				Assert.Contains(aside, told.Single());
 				Assert.NotNull(r.Saved().SelectSingleNode("//setup"));
+
+				// a backup of the same minute stays beside the next one
+				Restart(r, "<timetracker>", "OK");
+				Assert.Equal(new[] { "<timetracker><projects>", "<timetracker>" },
+					Directory.GetFiles(r.Folder, "timetracker.xml_*").OrderBy(f => f.Length).ThenBy(f => f).Select(File.ReadAllText));
 			}
 		}
 

@@ -142,12 +142,13 @@ namespace Timetracker.Tests
 			{
 				r.Click("bStart");
 				r.Click("bPausenext");
-				r.Click("bStop");
+				r.Get<ListBox>("listTasks").SelectedIndex = -1;
 				foreach (ListViewItem row in Rows(r))
 					row.Selected = true;
 				r.Call("lvTasks_KeyDown", null, new KeyEventArgs(Keys.Delete));
 				Assert.Empty(Rows(r));
 				Assert.Empty(Closed(r));
+				Assert.True(r.Get<Button>("bStart").Enabled);
 			}
 		}
 
@@ -214,10 +215,12 @@ namespace Timetracker.Tests
 				Assert.StartsWith("2:00:0", Rows(r)[0].SubItems[4].Text);
 
 				open.starttime = DateTime.Today.AddHours(-2);
+				r.Get<ListBox>("listTasks").SelectedIndex = 1;	// another task selected
 				Tick(r);
 				Assert.Equal(DateTime.Today.AddSeconds(-1), open.stoptime);
 				Assert.Equal(DateTime.Today, Entry(r, 1).starttime);
 				Assert.Equal(new[] { "True", "False" }, Closed(r));
+				Assert.Equal(2, r.Saved().SelectNodes("//task[@name='Write']//time").Count);
 			}
 		}
 
