@@ -909,7 +909,7 @@ namespace Timetracker
             tabNotes.Selected = true;
         }
 
-        public void addToReport2(TimeItem titem, TaskItem taskItem, ProjectItem projectItem, bool show, bool add){
+        public void addToReportTable(TimeItem titem, TaskItem taskItem, ProjectItem projectItem, bool show, bool add){
             // add tracker item to the list of tracker items
             if(add){
                 TrackerItem t = new TrackerItem(titem, taskItem, projectItem);
@@ -977,7 +977,7 @@ namespace Timetracker
                 // every project; only the entries listed are added to the total.
                 if(project.Equals("=All Projects=") || project.Equals(item.projectItem.name)){
                     t = t.Add(item.timeItem.getTimeSpan());
-                    addToReport2(item.timeItem, item.taskItem, item.projectItem, false, false);
+                    addToReportTable(item.timeItem, item.taskItem, item.projectItem, false, false);
                 }
             }    
             statusBar1.Text = "Total: " + getTimeDiff(t);

@@ -174,7 +174,7 @@ namespace Timetracker
 			// before doChartReport runs.
 			IEnumerator it = listReport.Items.GetEnumerator();
 			string srtxt = "";
-			string weekch = "";
+			string day = "";
 			htProject.Clear();
 			Hashtable htTask = new Hashtable();
 			while( it.MoveNext() )
@@ -184,9 +184,9 @@ namespace Timetracker
 				// A new day header is written whenever the date changes between consecutive
 				// rows, so rows are expected to arrive grouped by day; two separate runs of the
 				// same day produce two headers.
-				if( !d.ToShortDateString().Equals(weekch) )
+				if( !d.ToShortDateString().Equals(day) )
 				{
-					weekch = d.ToShortDateString();
+					day = d.ToShortDateString();
 					if( srtxt.Length > 1 )
 						srtxt += "\r\n";
 					srtxt += translateWeek(d.DayOfWeek.ToString());

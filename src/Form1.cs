@@ -611,9 +611,9 @@ namespace Timetracker
 		//
 		//---------
 		
-		// integer to string with trailing zeros (0) to fill the rest
+		// integer to string with leading zeros (0) to fill the rest
 		//
-		private String traillingZeros(int value, int size)
+		private String leadingZeros(int value, int size)
 		{
 			// Left-pads with zeros to a fixed width by keeping the last size characters, e.g.
 			// value 7, size 2 gives "07" and 2024, size 4 gives "2024". A value with more digits
@@ -640,13 +640,13 @@ namespace Timetracker
 				{
 					DateTime nnow = DateTime.Now;
 					// correction for bug 0.7.9 on non ES/DE cultures
-					// (added trailing zeros, and leaded leading zeros)
+					// (added leading zeros)
 					//
-					String mstr = traillingZeros(nnow.Year,4);
-					mstr += traillingZeros(nnow.Month,2);
-					mstr += traillingZeros(nnow.Day,2);
-					mstr += traillingZeros(nnow.Hour,2);
-					mstr += traillingZeros(nnow.Minute,2);
+					String mstr = leadingZeros(nnow.Year,4);
+					mstr += leadingZeros(nnow.Month,2);
+					mstr += leadingZeros(nnow.Day,2);
+					mstr += leadingZeros(nnow.Hour,2);
+					mstr += leadingZeros(nnow.Minute,2);
 					try
 					{
 						String newFN = m_sXmlFileName + "_" + mstr;
@@ -1125,12 +1125,12 @@ namespace Timetracker
 		}
 		private System.Xml.XmlElement AddXmlElement(System.Xml.XmlDocument XmlDoc, System.Xml.XmlElement xNodeParent, string sTag, string sValue)
 		{
-			System.Xml.XmlElement infoverkauf = XmlDoc.CreateElement(sTag);
-			System.Xml.XmlText testo = XmlDoc.CreateTextNode(sValue);
+			System.Xml.XmlElement xElement = XmlDoc.CreateElement(sTag);
+			System.Xml.XmlText xText = XmlDoc.CreateTextNode(sValue);
 
-			xNodeParent.AppendChild(infoverkauf);
-			infoverkauf.AppendChild(testo);
-			return infoverkauf;
+			xNodeParent.AppendChild(xElement);
+			xElement.AppendChild(xText);
+			return xElement;
 		}
 		// save ALL DATA :
 		//     Projects, Tasks, Times
