@@ -52,9 +52,9 @@ namespace Timetracker
 			this.bPause = new System.Windows.Forms.Button();
 			this.bPausenext = new System.Windows.Forms.Button();
 			this.lvTasks = new global::ListViewEx.ListViewEx();
-			this.dateTimePicker2 = new System.Windows.Forms.DateTimePicker();
-			this.textBox1 = new System.Windows.Forms.TextBox();
-			this.textBox2 = new System.Windows.Forms.TextBox();
+			this.dateTimePickerDay = new System.Windows.Forms.DateTimePicker();
+			this.textStartTime = new System.Windows.Forms.TextBox();
+			this.textStopTime = new System.Windows.Forms.TextBox();
 			this.cmMain = new System.Windows.Forms.ContextMenuStrip(this.components);
 			this.restartToolStripMenuItem = new System.Windows.Forms.ToolStripMenuItem();
 			this.stopToolStripMenuItem = new System.Windows.Forms.ToolStripMenuItem();
@@ -70,7 +70,7 @@ namespace Timetracker
 			this.taskTitle = new System.Windows.Forms.Label();
 			this.labelTaskProject = new System.Windows.Forms.Label();
 			this.textTaskProject = new System.Windows.Forms.TextBox();
-			this.comboBox1 = new System.Windows.Forms.ComboBox();
+			this.comboBoxTaskProject = new System.Windows.Forms.ComboBox();
 			this.labelTaskName = new System.Windows.Forms.Label();
 			this.textTaskName = new System.Windows.Forms.TextBox();
 			this.labelTaskDescription = new System.Windows.Forms.Label();
@@ -78,7 +78,7 @@ namespace Timetracker
 			this.bAddTask = new System.Windows.Forms.Button();
 			this.bAddStart = new System.Windows.Forms.Button();
 			this.tabReports = new Crownwood.Magic.Controls.TabPage();
-			this.dateTimePicker1 = new System.Windows.Forms.DateTimePicker();
+			this.dateTimePickerReport = new System.Windows.Forms.DateTimePicker();
 			this.radioDailly = new System.Windows.Forms.RadioButton();
 			this.radioWeekly = new System.Windows.Forms.RadioButton();
 			this.radioMonthly = new System.Windows.Forms.RadioButton();
@@ -110,7 +110,7 @@ namespace Timetracker
 			this.tabAbout = new Crownwood.Magic.Controls.TabPage();
 			this.labelAbout = new System.Windows.Forms.Label();
 			this.labelCompanyName = new System.Windows.Forms.LinkLabel();
-			this.button1 = new System.Windows.Forms.Button();
+			this.buttonVersion = new System.Windows.Forms.Button();
 			this.tabCalendar = new Crownwood.Magic.Controls.TabPage();
 			this.tabNotes = new Crownwood.Magic.Controls.TabPage();
 			this.notifyIcon1 = new System.Windows.Forms.NotifyIcon(this.components);
@@ -266,9 +266,9 @@ namespace Timetracker
 			this.tabMain.Controls.Add(this.bStop);
 			this.tabMain.Controls.Add(this.bPause);
 			this.tabMain.Controls.Add(this.bPausenext);
-			this.tabMain.Controls.Add(this.dateTimePicker2);
-			this.tabMain.Controls.Add(this.textBox1);
-			this.tabMain.Controls.Add(this.textBox2);
+			this.tabMain.Controls.Add(this.dateTimePickerDay);
+			this.tabMain.Controls.Add(this.textStartTime);
+			this.tabMain.Controls.Add(this.textStopTime);
 			this.tabMain.Controls.Add(this.lvTasks);
 			this.tabMain.Name = "tabMain";
 			this.tabMain.Size = new System.Drawing.Size(583, 448);
@@ -322,16 +322,16 @@ namespace Timetracker
 			//
 			// editors of lvTasks
 			//
-			this.dateTimePicker2.Format = System.Windows.Forms.DateTimePickerFormat.Short;
-			this.dateTimePicker2.Name = "dateTimePicker2";
-			this.dateTimePicker2.Visible = false;
-			this.dateTimePicker2.Leave += new System.EventHandler(this.dateTimePicker2_Leave);
-			this.textBox1.Name = "textBox1";
-			this.textBox1.Visible = false;
-			this.textBox1.Leave += new System.EventHandler(this.textBox1_Leave);
-			this.textBox2.Name = "textBox2";
-			this.textBox2.Visible = false;
-			this.textBox2.VisibleChanged += new System.EventHandler(this.textBox2_VisibleChanged);
+			this.dateTimePickerDay.Format = System.Windows.Forms.DateTimePickerFormat.Short;
+			this.dateTimePickerDay.Name = "dateTimePickerDay";
+			this.dateTimePickerDay.Visible = false;
+			this.dateTimePickerDay.Leave += new System.EventHandler(this.dateTimePickerDay_Leave);
+			this.textStartTime.Name = "textStartTime";
+			this.textStartTime.Visible = false;
+			this.textStartTime.Leave += new System.EventHandler(this.textStartTime_Leave);
+			this.textStopTime.Name = "textStopTime";
+			this.textStopTime.Visible = false;
+			this.textStopTime.VisibleChanged += new System.EventHandler(this.textStopTime_VisibleChanged);
 			//
 			// cmMain
 			//
@@ -379,7 +379,7 @@ namespace Timetracker
 			this.tabTasks.Controls.Add(this.taskTitle);
 			this.tabTasks.Controls.Add(this.labelTaskProject);
 			this.tabTasks.Controls.Add(this.textTaskProject);
-			this.tabTasks.Controls.Add(this.comboBox1);
+			this.tabTasks.Controls.Add(this.comboBoxTaskProject);
 			this.tabTasks.Controls.Add(this.labelTaskName);
 			this.tabTasks.Controls.Add(this.textTaskName);
 			this.tabTasks.Controls.Add(this.labelTaskDescription);
@@ -396,8 +396,8 @@ namespace Timetracker
 			this.labelTaskProject.Text = "Project";
 			this.textTaskProject.SetBounds(100, 38, 300, 20);
 			this.textTaskProject.Name = "textTaskProject";
-			this.comboBox1.Name = "comboBox1";
-			this.comboBox1.Visible = false;
+			this.comboBoxTaskProject.Name = "comboBoxTaskProject";
+			this.comboBoxTaskProject.Visible = false;
 			this.labelTaskName.SetBounds(8, 68, 90, 20);
 			this.labelTaskName.Text = "Task";
 			this.textTaskName.SetBounds(100, 66, 300, 20);
@@ -418,7 +418,7 @@ namespace Timetracker
 			//
 			// tabReports
 			//
-			this.tabReports.Controls.Add(this.dateTimePicker1);
+			this.tabReports.Controls.Add(this.dateTimePickerReport);
 			this.tabReports.Controls.Add(this.radioDailly);
 			this.tabReports.Controls.Add(this.radioWeekly);
 			this.tabReports.Controls.Add(this.radioMonthly);
@@ -431,9 +431,9 @@ namespace Timetracker
 			this.tabReports.Name = "tabReports";
 			this.tabReports.Size = new System.Drawing.Size(583, 448);
 			this.tabReports.Text = "Reports";
-			this.dateTimePicker1.SetBounds(4, 4, 200, 20);
-			this.dateTimePicker1.Name = "dateTimePicker1";
-			this.dateTimePicker1.ValueChanged += new System.EventHandler(this.dateTimePicker1_ValueChanged);
+			this.dateTimePickerReport.SetBounds(4, 4, 200, 20);
+			this.dateTimePickerReport.Name = "dateTimePickerReport";
+			this.dateTimePickerReport.ValueChanged += new System.EventHandler(this.dateTimePickerReport_ValueChanged);
 			this.radioDailly.Checked = true;
 			this.radioDailly.SetBounds(212, 4, 60, 20);
 			this.radioDailly.Text = "Day";
@@ -511,7 +511,7 @@ namespace Timetracker
 			this.tabSetup.Text = "Setup";
 			this.checkIdle.SetBounds(8, 8, 200, 20);
 			this.checkIdle.Text = "Detect idle time after";
-			this.checkIdle.CheckedChanged += new System.EventHandler(this.checkBox1_CheckedChanged);
+			this.checkIdle.CheckedChanged += new System.EventHandler(this.checkIdle_CheckedChanged);
 			this.numIdle.Enabled = false;
 			this.numIdle.Minimum = 1;
 			this.numIdle.Maximum = 999;
@@ -557,7 +557,7 @@ namespace Timetracker
 			//
 			this.tabAbout.Controls.Add(this.labelAbout);
 			this.tabAbout.Controls.Add(this.labelCompanyName);
-			this.tabAbout.Controls.Add(this.button1);
+			this.tabAbout.Controls.Add(this.buttonVersion);
 			this.tabAbout.Name = "tabAbout";
 			this.tabAbout.Text = "About";
 			this.labelAbout.SetBounds(8, 8, 400, 40);
@@ -565,9 +565,9 @@ namespace Timetracker
 			this.labelCompanyName.SetBounds(8, 52, 200, 20);
 			this.labelCompanyName.Text = "Homepage";
 			this.labelCompanyName.LinkClicked += new System.Windows.Forms.LinkLabelLinkClickedEventHandler(this.labelCompanyName_LinkClicked);
-			this.button1.SetBounds(8, 80, 90, 25);
-			this.button1.Text = "Version";
-			this.button1.Click += new System.EventHandler(this.button1_Click_2);
+			this.buttonVersion.SetBounds(8, 80, 90, 25);
+			this.buttonVersion.Text = "Version";
+			this.buttonVersion.Click += new System.EventHandler(this.buttonVersion_Click);
 			this.tabCalendar.Name = "tabCalendar";
 			this.tabCalendar.Text = "Calendar";
 			this.tabNotes.Name = "tabNotes";
@@ -583,15 +583,15 @@ namespace Timetracker
 				this.menuItemRestore, this.menuItemClose, this.menuItemStart, this.menuItemStop, this.menuItemExit});
 			this.contextMenu1.Popup += new System.EventHandler(this.contextMenu1_Popup);
 			this.menuItemRestore.Text = "Restore";
-			this.menuItemRestore.Click += new System.EventHandler(this.menuItem1_Click);
+			this.menuItemRestore.Click += new System.EventHandler(this.menuItemRestore_Click);
 			this.menuItemClose.Text = "Close";
-			this.menuItemClose.Click += new System.EventHandler(this.menuItem2_Click);
+			this.menuItemClose.Click += new System.EventHandler(this.menuItemClose_Click);
 			this.menuItemStart.Text = "Start";
 			this.menuItemStart.Click += new System.EventHandler(this.menuItemStart_Click);
 			this.menuItemStop.Text = "Stop";
 			this.menuItemStop.Click += new System.EventHandler(this.menuItemStop_Click);
 			this.menuItemExit.Text = "Exit";
-			this.menuItemExit.Click += new System.EventHandler(this.menuItem3_Click);
+			this.menuItemExit.Click += new System.EventHandler(this.menuItemExit_Click);
 			//
 			// timers
 			//
@@ -662,9 +662,9 @@ namespace Timetracker
 		private System.Windows.Forms.Button bPause;
 		private System.Windows.Forms.Button bPausenext;
 		private global::ListViewEx.ListViewEx lvTasks;
-		private System.Windows.Forms.DateTimePicker dateTimePicker2;
-		private System.Windows.Forms.TextBox textBox1;
-		private System.Windows.Forms.TextBox textBox2;
+		private System.Windows.Forms.DateTimePicker dateTimePickerDay;
+		private System.Windows.Forms.TextBox textStartTime;
+		private System.Windows.Forms.TextBox textStopTime;
 		private System.Windows.Forms.ContextMenuStrip cmMain;
 		private System.Windows.Forms.ToolStripMenuItem restartToolStripMenuItem;
 		private System.Windows.Forms.ToolStripMenuItem stopToolStripMenuItem;
@@ -680,7 +680,7 @@ namespace Timetracker
 		private System.Windows.Forms.Label taskTitle;
 		private System.Windows.Forms.Label labelTaskProject;
 		private System.Windows.Forms.TextBox textTaskProject;
-		private System.Windows.Forms.ComboBox comboBox1;
+		private System.Windows.Forms.ComboBox comboBoxTaskProject;
 		private System.Windows.Forms.Label labelTaskName;
 		private System.Windows.Forms.TextBox textTaskName;
 		private System.Windows.Forms.Label labelTaskDescription;
@@ -688,7 +688,7 @@ namespace Timetracker
 		private System.Windows.Forms.Button bAddTask;
 		private System.Windows.Forms.Button bAddStart;
 		private Crownwood.Magic.Controls.TabPage tabReports;
-		private System.Windows.Forms.DateTimePicker dateTimePicker1;
+		private System.Windows.Forms.DateTimePicker dateTimePickerReport;
 		private System.Windows.Forms.RadioButton radioDailly;
 		private System.Windows.Forms.RadioButton radioWeekly;
 		private System.Windows.Forms.RadioButton radioMonthly;
@@ -720,7 +720,7 @@ namespace Timetracker
 		private Crownwood.Magic.Controls.TabPage tabAbout;
 		private System.Windows.Forms.Label labelAbout;
 		private System.Windows.Forms.LinkLabel labelCompanyName;
-		private System.Windows.Forms.Button button1;
+		private System.Windows.Forms.Button buttonVersion;
 		private Crownwood.Magic.Controls.TabPage tabCalendar;
 		private Crownwood.Magic.Controls.TabPage tabNotes;
 		private System.Windows.Forms.NotifyIcon notifyIcon1;

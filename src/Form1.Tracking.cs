@@ -364,7 +364,7 @@ namespace Timetracker
             updateTaskTime(false);
             // Editing counts as finished once none of the three editors is visible, so the
             // once-a-second tick clears the flag that blocks refreshing the report.
-            if(onEdit && !textBox1.Visible && !textBox2.Visible && !dateTimePicker2.Visible) {
+            if(onEdit && !textStartTime.Visible && !textStopTime.Visible && !dateTimePickerDay.Visible) {
                 onEdit = false;
                 editItem = -1;
             }
@@ -815,7 +815,7 @@ namespace Timetracker
         /// Idle Time
         /// only works in NT (Win2000)  not (Win9x)
         /// </summary>
-        private void checkBox1_CheckedChanged(object sender, System.EventArgs e) {
+        private void checkIdle_CheckedChanged(object sender, System.EventArgs e) {
             if(!checkIdle.Checked) {
                 numIdle.Enabled = false;
             }
@@ -833,7 +833,7 @@ namespace Timetracker
             startIdleCheck();
         }
 
-        private void textBox1_Leave(object sender, System.EventArgs e) {
+        private void textStartTime_Leave(object sender, System.EventArgs e) {
             if(editItem != -1 && lvTasks.Items.Count>editItem && lvTasks.Items[editItem]!=null){
                 string id = lvTasks.Items[editItem].SubItems[TABLE_ID].Text;
                 int pos = getTrackerItemId(id);
@@ -843,7 +843,7 @@ namespace Timetracker
                 // unchanged.
                 DateTime time = DateTime.MinValue;
                 try {
-                    time = DateTime.Parse(textBox1.Text);
+                    time = DateTime.Parse(textStartTime.Text);
                 }catch(Exception ex){}
                 if(!time.Equals(DateTime.MinValue)){
                     try{
@@ -859,8 +859,8 @@ namespace Timetracker
             }
         }
 
-        private void textBox2_VisibleChanged(object sender, System.EventArgs e) {
-            if(!textBox2.Visible && editItem>-1 && lvTasks.Items.Count>editItem && lvTasks.Items[editItem]!=null){
+        private void textStopTime_VisibleChanged(object sender, System.EventArgs e) {
+            if(!textStopTime.Visible && editItem>-1 && lvTasks.Items.Count>editItem && lvTasks.Items[editItem]!=null){
                 string id = lvTasks.Items[editItem].SubItems[TABLE_ID].Text;
                 int pos = getTrackerItemId(id);
                 TrackerItem item = (TrackerItem) trackerItems[pos];
@@ -874,7 +874,7 @@ namespace Timetracker
 
                 DateTime time = DateTime.MinValue;
                 try {
-                    time = DateTime.Parse(textBox2.Text);
+                    time = DateTime.Parse(textStopTime.Text);
                 }catch(Exception ex){}
                 if(!time.Equals(DateTime.MinValue)){
                     try{
@@ -889,7 +889,7 @@ namespace Timetracker
             }
         }
 
-        private void button1_Click_2(object sender, System.EventArgs e) {
+        private void buttonVersion_Click(object sender, System.EventArgs e) {
             MessageBox.Show(Application.ProductVersion.ToString());
         }
 
@@ -983,17 +983,17 @@ namespace Timetracker
             statusBar1.Text = "Total: " + getTimeDiff(t);
         }
 
-        private void dateTimePicker1_ValueChanged(object sender, System.EventArgs e) {
+        private void dateTimePickerReport_ValueChanged(object sender, System.EventArgs e) {
             string projectname = (string)comboBoxProject.SelectedItem;
             if(projectname == null){
                 projectname = "=All Projects=";
             }
             if(radioDailly.Checked) {
-                showReport(dateTimePicker1.Value, TODAY, projectname);
+                showReport(dateTimePickerReport.Value, TODAY, projectname);
             } else if(radioWeekly.Checked) {
-                showReport(dateTimePicker1.Value, WEEK, projectname);
+                showReport(dateTimePickerReport.Value, WEEK, projectname);
             } else if(radioMonthly.Checked) {
-                showReport(dateTimePicker1.Value, MONTH, projectname);
+                showReport(dateTimePickerReport.Value, MONTH, projectname);
             }
             doTextReport();
         }
@@ -1004,7 +1004,7 @@ namespace Timetracker
                 if(projectname == null){
                     projectname = "=All Projects=";
                 }
-                showReport(dateTimePicker1.Value, TODAY, projectname);
+                showReport(dateTimePickerReport.Value, TODAY, projectname);
             }            
             // The text report is rebuilt even when the radio button was unchecked, unlike the
             // weekly and monthly handlers.
@@ -1017,7 +1017,7 @@ namespace Timetracker
                 if(projectname == null){
                     projectname = "=All Projects=";
                 }
-                showReport(dateTimePicker1.Value, WEEK, projectname);
+                showReport(dateTimePickerReport.Value, WEEK, projectname);
                 doTextReport();
             }
         }
@@ -1028,7 +1028,7 @@ namespace Timetracker
                 if(projectname == null){
                     projectname = "=All Projects=";
                 }
-                showReport(dateTimePicker1.Value, MONTH, projectname);
+                showReport(dateTimePickerReport.Value, MONTH, projectname);
                 doTextReport();
             }
         }

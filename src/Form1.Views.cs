@@ -399,15 +399,15 @@ namespace Timetracker
 			if( selString == null ) selString = "=All Projects=";
 			if( radioDailly.Checked )
 			{
-				showReport(dateTimePicker1.Value, TODAY, selString);
+				showReport(dateTimePickerReport.Value, TODAY, selString);
 			}
 			else if( radioWeekly.Checked )
 			{
-				showReport(dateTimePicker1.Value, WEEK, selString);
+				showReport(dateTimePickerReport.Value, WEEK, selString);
 			}
 			else if( radioMonthly.Checked )
 			{
-				showReport(dateTimePicker1.Value, MONTH, selString);
+				showReport(dateTimePickerReport.Value, MONTH, selString);
 			}
 			doTextReport();
 		}
@@ -481,7 +481,7 @@ namespace Timetracker
 				{
 					listProjects.Items.Remove(p);
 					comboBoxProject.Items.Remove(p.name);
-					comboBox1.Items.Remove(p);
+					comboBoxTaskProject.Items.Remove(p);
 				}
 			}
 			// The file is written only when something was actually removed.
@@ -507,7 +507,7 @@ namespace Timetracker
 			saveSetup();
 		}
 
-		private void dateTimePicker2_Leave(object sender, System.EventArgs e)
+		private void dateTimePickerDay_Leave(object sender, System.EventArgs e)
 		{
 			// Guards against a stale editItem after the list has been refilled or shortened.
 			if( editItem != -1 &&
@@ -524,8 +524,8 @@ namespace Timetracker
 				if( wtItem.timeItem.closed )
 				{
 					// Only the date part changes; start and stop keep their time of day.
-					wtItem.timeItem.starttime = new DateTime(dateTimePicker2.Value.Year, dateTimePicker2.Value.Month, dateTimePicker2.Value.Day, wtItem.timeItem.starttime.Hour, wtItem.timeItem.starttime.Minute, wtItem.timeItem.starttime.Second);
-					wtItem.timeItem.stoptime = new DateTime(dateTimePicker2.Value.Year, dateTimePicker2.Value.Month, dateTimePicker2.Value.Day, wtItem.timeItem.stoptime.Hour, wtItem.timeItem.stoptime.Minute, wtItem.timeItem.stoptime.Second);
+					wtItem.timeItem.starttime = new DateTime(dateTimePickerDay.Value.Year, dateTimePickerDay.Value.Month, dateTimePickerDay.Value.Day, wtItem.timeItem.starttime.Hour, wtItem.timeItem.starttime.Minute, wtItem.timeItem.starttime.Second);
+					wtItem.timeItem.stoptime = new DateTime(dateTimePickerDay.Value.Year, dateTimePickerDay.Value.Month, dateTimePickerDay.Value.Day, wtItem.timeItem.stoptime.Hour, wtItem.timeItem.stoptime.Minute, wtItem.timeItem.stoptime.Second);
 					updateProjects2File();
 					refreshLine(wtItem.timeItem);
 				}
@@ -762,7 +762,7 @@ namespace Timetracker
 			}
 		}
 
-		private void menuItem3_Click(object sender, System.EventArgs e)
+		private void menuItemExit_Click(object sender, System.EventArgs e)
 		{
 			closeIt = true;
 			Close();
@@ -866,15 +866,15 @@ namespace Timetracker
 			if (selString == null) selString = "=All Projects=";
 			if (radioDailly.Checked)
 			{
-				showReport(dateTimePicker1.Value, TODAY, selString);
+				showReport(dateTimePickerReport.Value, TODAY, selString);
 			}
 			else if (radioWeekly.Checked)
 			{
-				showReport(dateTimePicker1.Value, WEEK, selString);
+				showReport(dateTimePickerReport.Value, WEEK, selString);
 			}
 			else if (radioMonthly.Checked)
 			{
-				showReport(dateTimePicker1.Value, MONTH, selString);
+				showReport(dateTimePickerReport.Value, MONTH, selString);
 			}
 			doTextReport();
 

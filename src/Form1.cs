@@ -80,7 +80,7 @@ namespace Timetracker
 			startIcon = new System.Drawing.Icon[] { Resource1.start1, Resource1.start2, Resource1.start3, Resource1.start4 };
 			stopIcon = Resource1.stop;
 			notifyIcon1.Icon = stopIcon;
-			Editors = new Control[] { null, dateTimePicker2, textBox1, textBox2, null, null, null };
+			Editors = new Control[] { null, dateTimePickerDay, textStartTime, textStopTime, null, null, null };
 
 			// first entry: the system's culture
 			systemCulture = Thread.CurrentThread.CurrentCulture;
@@ -158,13 +158,13 @@ namespace Timetracker
 			Show();
 			WindowState = FormWindowState.Normal;
 		}
-		private void menuItem1_Click(object sender, System.EventArgs e)
+		private void menuItemRestore_Click(object sender, System.EventArgs e)
 		{
 			window_visibility = true;
 			Show();
 			WindowState = FormWindowState.Normal;
 		}
-		private void menuItem2_Click(object sender, System.EventArgs e)
+		private void menuItemClose_Click(object sender, System.EventArgs e)
 		{
 			Close();
 		}
@@ -353,7 +353,7 @@ namespace Timetracker
 			{
 				listProjects.Items.Add(newProject);
 				comboBoxProject.Items.Add(newProject.name);
-				comboBox1.Items.Add(newProject);	// select project on tasks
+				comboBoxTaskProject.Items.Add(newProject);	// select project on tasks
 				pcurid = listProjects.Items.Count -1;
 
 			}
@@ -779,7 +779,7 @@ namespace Timetracker
 						// add project
 						this.listProjects.Items.Add(itPro);
 						this.comboBoxProject.Items.Add(itPro.name);
-						this.comboBox1.Items.Add(itPro);	// select project on tasks
+						this.comboBoxTaskProject.Items.Add(itPro);	// select project on tasks
 
 					}
 				}

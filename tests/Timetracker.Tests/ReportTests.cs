@@ -24,7 +24,7 @@ namespace Timetracker.Tests
 						FormRunner.Time(Tue.AddHours(13), Tue.AddHours(13.75)),
 						FormRunner.Time(Tue.AddDays(8).AddHours(10), Tue.AddDays(8).AddMinutes(685))),
 					FormRunner.Task("Review", FormRunner.Time(Tue.AddDays(1).AddHours(14), Tue.AddDays(1).AddHours(17))))));
-			r.Get<DateTimePicker>("dateTimePicker1").Value = Tue;
+			r.Get<DateTimePicker>("dateTimePickerReport").Value = Tue;
 			FormRunner.Pump(50);
 			return r;
 		}
@@ -108,7 +108,7 @@ namespace Timetracker.Tests
 				Assert.True(r.Get<TabPage>("tabGraphReport").Selected);
 				Control chart = r.Get<Control>("chartReport");
 				Assert.Equal(new Dictionary<string, double> { { "Alpha", 2 }, { "Beta", 0.75 } }, Bars(chart));
-				r.Get<DateTimePicker>("dateTimePicker1").Value = Tue.AddDays(-1);
+				r.Get<DateTimePicker>("dateTimePickerReport").Value = Tue.AddDays(-1);
 				Assert.Equal(new Dictionary<string, double> { { "No data", 0 } }, Bars(chart));
 			}
 		}

@@ -56,7 +56,7 @@ namespace Timetracker.Tests
 					Assert.Equal(Now.AddHours(-2).ToString(FormRunner.FORMAT), r.Saved().SelectSingleNode("//time/@start").Value);
 					Assert.Equal(1, r.Saved().SelectNodes("//time").Count);
 					Assert.Equal(delete ? "Write Empty" : "Write Old Gone Empty", string.Join(" ", r.Saved().SelectNodes("//task/@name").Cast<System.Xml.XmlNode>().Select(x => x.Value)));
-					Assert.Equal(delete ? 2 : 3, r.Get<ComboBox>("comboBox1").Items.Count);
+					Assert.Equal(delete ? 2 : 3, r.Get<ComboBox>("comboBoxTaskProject").Items.Count);
 					Assert.Equal(delete ? "A C" : "A B C", string.Join(" ", r.Get<ListBox>("listProjects").Items.Cast<object>()));
 
 					expire.Checked = false;
@@ -117,7 +117,7 @@ namespace Timetracker.Tests
 				Assert.Equal(7, r.Get<NumericUpDown>("numExpire").Value);
 				Assert.True(r.Get<Timer>("timerExpire").Enabled);
 				Assert.False(r.Form.Visible);
-				r.Call("menuItem1_Click", null, EventArgs.Empty);
+				r.Call("menuItemRestore_Click", null, EventArgs.Empty);
 				Assert.True(r.Form.Visible);
 				Assert.Equal(new Rectangle(40, 50, 700, 500), r.Form.Bounds);
 			}
@@ -192,7 +192,7 @@ namespace Timetracker.Tests
 			{
 				r.Get<ToolStripButton>("toolStripInfo").PerformClick();
 				List<string> told = r.Answer("OK");
-				r.Get<Button>("button1").PerformClick();
+				r.Get<Button>("buttonVersion").PerformClick();
 				Assert.Contains(Application.ProductVersion, told.Single());
 
 				string path = Environment.GetEnvironmentVariable("PATH");

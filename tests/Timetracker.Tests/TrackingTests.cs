@@ -270,14 +270,14 @@ namespace Timetracker.Tests
 			{
 				r.Form.Activate();
 				EditCell(r, 0, 2);
-				Assert.True(r.Get<TextBox>("textBox1").Visible);
-				r.Get<TextBox>("textBox1").Text = "08:15";
+				Assert.True(r.Get<TextBox>("textStartTime").Visible);
+				r.Get<TextBox>("textStartTime").Text = "08:15";
 				EndEdit(r);
 				EditCell(r, 0, 3);
-				r.Get<TextBox>("textBox2").Text = "11:45";
+				r.Get<TextBox>("textStopTime").Text = "11:45";
 				EndEdit(r);
 				EditCell(r, 0, 1);
-				r.Get<DateTimePicker>("dateTimePicker2").Value = today.AddDays(-3);
+				r.Get<DateTimePicker>("dateTimePickerDay").Value = today.AddDays(-3);
 				EndEdit(r);
 				Assert.Equal(today.AddDays(-3).AddHours(8.25).ToString(FormRunner.FORMAT), r.Saved().SelectSingleNode("//time/@start").Value);
 				Assert.Equal(today.AddDays(-3).AddHours(11.75).ToString(FormRunner.FORMAT), r.Saved().SelectSingleNode("//time/stop").InnerText);
@@ -292,11 +292,11 @@ namespace Timetracker.Tests
 				r.Click("bStart");
 				r.Form.Activate();
 				EditCell(r, 0, 3);
-				Assert.False(r.Get<TextBox>("textBox2").Visible);
+				Assert.False(r.Get<TextBox>("textStopTime").Visible);
 				EditCell(r, 0, 1);
-				Assert.False(r.Get<DateTimePicker>("dateTimePicker2").Visible);
+				Assert.False(r.Get<DateTimePicker>("dateTimePickerDay").Visible);
 				EditCell(r, 0, 2);
-				Assert.True(r.Get<TextBox>("textBox1").Visible);
+				Assert.True(r.Get<TextBox>("textStartTime").Visible);
 			}
 		}
 
