@@ -175,9 +175,7 @@ namespace Timetracker
             bMonth.FlatStyle = FlatStyle.Standard;
                 
             string text = "";
-            DateTime now = DateTime.Now;
-            // A zero TimeSpan to accumulate the durations of the matching entries.
-            TimeSpan t = now.Subtract(now);
+            TimeSpan t = TimeSpan.Zero;
                 
             if(option == TODAY){
                 bToday.FlatStyle = FlatStyle.Flat;
@@ -330,7 +328,7 @@ namespace Timetracker
                             // start at 22:10 on one day, the first entry ends at 23:59:59 and the
                             // next starts at midnight. The comparison is on short date strings, so
                             // it follows the current culture's date format.
-                            if(!t.starttime.ToShortDateString().ToString().Equals(DateTime.Now.ToShortDateString())){
+                            if(!t.starttime.ToShortDateString().Equals(DateTime.Now.ToShortDateString())){
                                 DateTime tt = t.starttime;
                                 DateTime tend = new DateTime(tt.Year, tt.Month, tt.Day, 23, 59, 59);
                                 // The entry goes on in the task that was running, not in the one
@@ -405,7 +403,7 @@ namespace Timetracker
 
                 // Cycles through four icon frames while a task runs.
                 notifyIcon1.Icon = startIcon[iconPos++];
-                if(iconPos >= 4){
+                if(iconPos >= startIcon.Length){
                     iconPos = 0;
                 }
             }
@@ -591,7 +589,7 @@ namespace Timetracker
                     TrackerItem tritem = null;
                     editItem = e.Item.Index;
                     // do not esit rows that are still running
-                    if(e.SubItem==1 || e.SubItem==3){
+                    if(e.SubItem==TABLE_DAY || e.SubItem==TABLE_STOP){
                         string id = lvTasks.Items[editItem].SubItems[TABLE_ID].Text;
                         int pos = getTrackerItemId(id);
                         tritem = (TrackerItem)trackerItems[pos];
@@ -689,12 +687,12 @@ namespace Timetracker
         }
 
         private void lvTasks_KeyDown(object sender, System.Windows.Forms.KeyEventArgs e) {
-            // Key code 46 is Delete; with Control, 67 is C and 45 is Insert, both copying.
-            if(e.KeyValue == 46){
+            // With Control, C and Insert both copy.
+            if(e.KeyValue == (int)Keys.Delete){
                 // delete the selected items tracker
                 deleteTrackerItem();
             } else if(e.Modifiers.Equals(Keys.Control)){
-                if((int)e.KeyCode == 67 || (int)e.KeyCode == 45){
+                if(e.KeyCode == Keys.C || e.KeyCode == Keys.Insert){
                     doCopy();
                 }
             }
@@ -890,7 +888,7 @@ namespace Timetracker
         }
 
         private void buttonVersion_Click(object sender, System.EventArgs e) {
-            MessageBox.Show(Application.ProductVersion.ToString());
+            MessageBox.Show(Application.ProductVersion);
         }
 
         private void linkAbout_LinkClicked(object sender, System.Windows.Forms.LinkLabelLinkClickedEventArgs e) {
@@ -942,9 +940,7 @@ namespace Timetracker
 
             IEnumerator enumerator = this.trackerItems.GetEnumerator();
                 
-            DateTime now = DateTime.Now;
-            // A zero TimeSpan to accumulate durations.
-            TimeSpan t = now.Subtract(now);
+            TimeSpan t = TimeSpan.Zero;
 
             listReport.Items.Clear();
 

@@ -338,11 +338,8 @@ namespace Timetracker
 			}
 			if( i == 0 )
 			{
-				string itString = "No data";
-				double itDbl = 0;
-
-				chartReport.Value[0, i] = itDbl;
-				chartReport.Legend[i] = itString;
+				chartReport.Value[0, i] = 0;
+				chartReport.Legend[i] = "No data";
 				i++;
 			}
 			chartReport.CloseData(COD.Values);
@@ -590,7 +587,7 @@ namespace Timetracker
 		{
 			// The item is looked up at the last mouse position recorded by lvTasks_MouseMove,
 			// since the menu itself carries no row reference.
-			ListViewItem lvi = (ListViewItem)lvTasks.GetItemAt(mousex, mousey);
+			ListViewItem lvi = lvTasks.GetItemAt(mousex, mousey);
 			if( lvi==null )
 			{
 				e.Cancel = true;
@@ -639,7 +636,7 @@ namespace Timetracker
 
 		private void restartToolStripMenuItem_Click(object sender, System.EventArgs e)
 		{
-			ListViewItem lvi = (ListViewItem)lvTasks.GetItemAt(mousex, mousey);
+			ListViewItem lvi = lvTasks.GetItemAt(mousex, mousey);
 			if( lvi != null )
 			{
 				string sId = lvi.SubItems[TABLE_ID].Text;

@@ -35,7 +35,7 @@ namespace Timetracker
 				//
 				IntPtr hWnd = FindWindow(null, "TimeTracker");
 				if (hWnd != IntPtr.Zero) {
-					Form1.WINDOWPLACEMENT wpl = new Form1.WINDOWPLACEMENT();
+					WINDOWPLACEMENT wpl = new WINDOWPLACEMENT();
 					// Win32 requires length to hold the structure size before GetWindowPlacement
 					// is called.
 					wpl.length = System.Runtime.InteropServices.Marshal.SizeOf(wpl);
@@ -47,7 +47,7 @@ namespace Timetracker
 					if (wpl.showCmd != 1) {
 						// Display window
 
-						wpl.showCmd = Form1.SW_RESTORE;  
+						wpl.showCmd = SW_RESTORE;  
 						SetWindowPlacement(hWnd, ref wpl);
 						SetForegroundWindow(hWnd);
 					}
@@ -136,12 +136,12 @@ namespace Timetracker
 			}
 			else
 			{
-				// Column 6 takes the space left after the other columns, never narrower than 210,
-				// e.g. a 700 wide list gives 373.
+				// The task column takes the space left after the other columns, never narrower than
+				// 210, e.g. a 700 wide list gives 373.
 				if (this.lvTasks.Width - 327 > 210)
-					this.lvTasks.Columns[6].Width = this.lvTasks.Width - 327;
+					this.lvTasks.Columns[TABLE_TASK].Width = this.lvTasks.Width - 327;
 				else 
-					this.lvTasks.Columns[6].Width = 210;
+					this.lvTasks.Columns[TABLE_TASK].Width = 210;
 			}
 			//  save window size only if it is in normal state
 			// (not minimized/maximized)
@@ -192,7 +192,7 @@ namespace Timetracker
 				int val = (int)numIdle.Value;
 				IdleTimer.IdleTimerCallback callback = new IdleTimer.IdleTimerCallback(this.userIdle);
 				// numIdle is in minutes and the timer takes milliseconds, e.g. 5 gives 300000.
-				idle = new IdleTimer((int)(val*60*1000), callback);
+				idle = new IdleTimer(val*60*1000, callback);
 				idle.start();				
 			}
 		}
@@ -226,7 +226,7 @@ namespace Timetracker
 					DateTime pausetime = DateTime.Now;
 					// The pause time is set back by the idle threshold, to when the user most
 					// likely stopped working, e.g. 10:30 with 15 minutes gives 10:15.
-					pausetime = pausetime.AddMinutes((double)(new Decimal(-1) * this.numIdle.Value));
+					pausetime = pausetime.AddMinutes(-(double)this.numIdle.Value);
 					isIdle = true; 
 
 					Activate();
@@ -840,7 +840,6 @@ namespace Timetracker
 			for (int iIndex = 0; iIndex < xSetupList.Count; ++iIndex)
 			{
 				System.Xml.XmlNode objNode = xSetupList.Item(iIndex);
-				objNode.GetType().ToString();
 				if (objNode is XmlElement)
 				{
 					System.Xml.XmlElement objElement = (System.Xml.XmlElement) objNode;
@@ -849,7 +848,7 @@ namespace Timetracker
 					{
 						if (objElement.FirstChild != null)
 						{
-							String val2 = (String)objElement.FirstChild.Value;
+							String val2 = objElement.FirstChild.Value;
 							if (tag == TAG_PROJECT_DESC)
 							{
 								itPro.description = val2;
@@ -867,7 +866,6 @@ namespace Timetracker
 			for (int iIndex = 0; iIndex < xSetupList.Count; ++iIndex)
 			{
 				System.Xml.XmlNode objNode = xSetupList.Item(iIndex);
-				objNode.GetType().ToString();
 				if (objNode is XmlElement)
 				{
 					System.Xml.XmlElement objElement = (System.Xml.XmlElement) objNode;
@@ -886,7 +884,7 @@ namespace Timetracker
 						{
 							// Int16.Parse throws on a missing or non-numeric value, and the
 							// exception leaves the rest of the setup unread.
-							numIdle.Value = (decimal)Int16.Parse(val);
+							numIdle.Value = Int16.Parse(val);
 						}
 					
 						if (tag == TAG_PROPERTY_VERSION)
@@ -908,7 +906,7 @@ namespace Timetracker
 							
 						else if (tag == TAG_PROPERTY_EXPIRE_DAYS)
 						{
-							numExpire.Value = (decimal)Int16.Parse(val);
+							numExpire.Value = Int16.Parse(val);
 						}
 						
 						else if (tag == TAG_PROPERTY_EXPIRE_DELPROJ)
@@ -1002,7 +1000,6 @@ namespace Timetracker
 				for (int iIndex = 0; iIndex < xTaskList.Count; ++iIndex)
 				{
 					System.Xml.XmlNode objNode = xTaskList.Item(iIndex);
-					objNode.GetType().ToString();
 					if (objNode is XmlElement)
 					{
 						System.Xml.XmlElement objElement = (System.Xml.XmlElement) objNode;
@@ -1011,7 +1008,7 @@ namespace Timetracker
 						{
 							if (objElement.FirstChild != null)
 							{
-								String val2 = (String)objElement.FirstChild.Value;
+								String val2 = objElement.FirstChild.Value;
 							
 								if (tag == TAG_TASK_DESC)
 								{
@@ -1049,7 +1046,6 @@ namespace Timetracker
 			for (int iIndex = 0; iIndex < xTimeList.Count; ++iIndex)
 			{
 				System.Xml.XmlNode objNode = xTimeList.Item(iIndex);
-				objNode.GetType().ToString();
 				if (objNode is XmlElement)
 				{
 					System.Xml.XmlElement objElement = (System.Xml.XmlElement) objNode;
@@ -1059,7 +1055,7 @@ namespace Timetracker
 					{
 						if (objElement.FirstChild != null)
 						{
-							String val2 = (String)objElement.FirstChild.Value;
+							String val2 = objElement.FirstChild.Value;
 							
 							if (tag == TAG_TIME_CLOSED)
 							{
@@ -1088,7 +1084,7 @@ namespace Timetracker
 									// "0" marks a missing stop time and leaves stoptime unchanged.
 									if (!val2.Equals("0"))
 									{
-										itTime.stoptime = (DateTime)DateTime.ParseExact(val2,
+										itTime.stoptime = DateTime.ParseExact(val2,
 											DATETIMEFORMAT, DateTimeFormatInfo.InvariantInfo,
 											DateTimeStyles.AllowLeadingWhite | DateTimeStyles.AllowTrailingWhite);
 									}
