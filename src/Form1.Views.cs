@@ -19,7 +19,7 @@ namespace Timetracker
 {
 	public partial class Form1 : System.Windows.Forms.Form
 	{
-		#region controls
+		#region fields
 
 		private static string DATETIMEFORMAT = "dd-MM-yyyy HH:mm:ss";
 
@@ -377,7 +377,7 @@ namespace Timetracker
 	
 		#endregion
 
-		#region InitializeComponent
+		#region event handlers
 
 		private void labelCompanyName_LinkClicked(object sender, System.Windows.Forms.LinkLabelLinkClickedEventArgs e)
 		{
